@@ -1,0 +1,52 @@
+using Spine.Unity;
+using UnityEngine;
+
+/// <summary>
+/// Lets color tweens drive the tint and alpha of a child Spine skeleton.
+/// </summary>
+public class SkeletonColor : MonoBehaviour, ITweenColor
+{
+	private SkeletonAnimation CachedSkeleton
+	{
+		get
+		{
+			if (this.cachedSkeleton == null)
+			{
+				// Looked up lazily and cached; a null result is retried on every access.
+				this.cachedSkeleton = base.GetComponentInChildren<SkeletonAnimation>();
+			}
+			return this.cachedSkeleton;
+		}
+	}
+
+	public Color Color
+	{
+		get
+		{
+			// Returns opaque white when no skeleton is loaded, so tweens still get a valid start
+			// color.
+			Color white = Color.white;
+			if (this.CachedSkeleton != null && this.CachedSkeleton.Skeleton != null)
+			{
+				white.a = this.CachedSkeleton.Skeleton.A;
+				white.r = this.CachedSkeleton.Skeleton.R;
+				white.b = this.CachedSkeleton.Skeleton.B;
+				white.g = this.CachedSkeleton.Skeleton.G;
+			}
+			return white;
+		}
+		set
+		{
+			// Writes are dropped silently until a skeleton exists.
+			if (this.CachedSkeleton != null && this.CachedSkeleton.Skeleton != null)
+			{
+				this.CachedSkeleton.Skeleton.A = value.a;
+				this.CachedSkeleton.Skeleton.R = value.r;
+				this.CachedSkeleton.Skeleton.G = value.g;
+				this.CachedSkeleton.Skeleton.B = value.b;
+			}
+		}
+	}
+
+	private SkeletonAnimation cachedSkeleton;
+}

@@ -1,0 +1,96 @@
+using UnityEngine;
+
+public class WeaponWithGrenadeLauncher : WeaponBase
+{
+    [SerializeField]
+    [Header("Launcher")]
+    Transform launcherFireTransform;
+
+    [SerializeField]
+    BulletType launcherBulletType;
+
+    [SerializeField]
+    VibrationType launcherVibrationType;
+
+    [SerializeField]
+    int needsShotsCount;
+
+    [SerializeField]
+    float topForce;
+
+    [SerializeField]
+    float rightForce;
+
+    [SerializeField]
+    float leftForce;
+
+    [SerializeField]
+    float bottomForce;
+
+    int shootsCounter;
+
+    int lastDownCount;
+
+    protected override void Start()
+    {
+        ReloadGrenadeLauncher();
+
+        base.Start();
+    }
+
+    protected override void Shoot()
+    {
+        base.Shoot();
+
+        // The counter drops on every shot. The launcher fires when it reaches zero, but only once
+        // per downCount value. If it already fired for this downCount, the counter keeps going
+        // negative until downCount changes.
+        shootsCounter--;
+        if (shootsCounter <= 0 &&
+                lastDownCount != downCount)
+        {
+            lastDownCount = downCount;
+            LauncherShoot();
+            ReloadGrenadeLauncher();
+        }
+    }
+
+    public override void ResetWeapon()
+    {
+        base.ResetWeapon();
+
+        // Clearing this lets the launcher fire again for any downCount other than zero.
+        lastDownCount = 0;
+
+        ReloadGrenadeLauncher();
+    }
+
+    void ReloadGrenadeLauncher()
+    {
+        shootsCounter = needsShotsCount;
+    }
+
+    void LauncherShoot()
+    {
+        // The arguments go top, right, bottom, left, which is not the order the fields are
+        // declared in.
+        AddForceToWeapon(topForce, rightForce, bottomForce, leftForce);
+
+        CreateEffect(IsArsenalWeapon ? WeaponEffectType.GrenadeLauncherShotArsenal : WeaponEffectType.GrenadeLauncherShot,
+                     launcherFireTransform);
+
+        WeaponSound.PlaySoundWithType(WeaponSoundType.GrenadeLauncherShot);
+
+        if (launcherVibrationType != VibrationType.None)
+        {
+            SingletonMonoBehaviour<VibrationManager>.Instance.PlayVibration(launcherVibrationType);
+        }
+        // The arsenal variant plays only the effect, sound and vibration. It spawns no grenade and
+        // does not shake the camera.
+        if(!IsArsenalWeapon)
+        {
+            CreateBullet(launcherBulletType, true);
+            SingletonMonoBehaviour<CameraController>.Instance.ShakeCamera(CameraShakeType.HeavyShot);
+        }
+    }
+}
