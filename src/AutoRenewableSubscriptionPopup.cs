@@ -1,5 +1,4 @@
 using UnityEngine;
-using UnityEngine.UI;
 
 /// <summary>
 /// Popup offering the weekly, monthly and yearly subscriptions; prices are filled in when shown and

@@ -1,6 +1,5 @@
 using UnityEngine;
 using UnityEditor;
-using UnityEditor.XCodeEditor;
 
 [CreateAssetMenu(fileName = "LLGPGSSettings")]
 public class LLGPGSSettings : ScriptableSingleton<LLGPGSSettings>

@@ -149,9 +149,9 @@ public class LevelManager : SingletonMonoBehaviour<LevelManager>
         Rect buttonRect = new Rect(Screen.width - 200, 500, 200, 100);
 		if (GUI.Button(buttonRect, "WeaponFlyType :\n" + currentValue))
 		{
-    		// Toggles between Normal and Hard only; any other value also goes to Normal.
-    		CurrentWeaponFlyDifficultType = (CurrentWeaponFlyDifficultType == WeaponFlyDifficultType.Normal) 
-                ? WeaponFlyDifficultType.Hard : WeaponFlyDifficultType.Normal;
+    		// Toggles between Easy and Hard only; any other value also goes to Easy.
+    		CurrentWeaponFlyDifficultType = (CurrentWeaponFlyDifficultType == WeaponFlyDifficultType.Easy) 
+                ? WeaponFlyDifficultType.Hard : WeaponFlyDifficultType.Easy;
         } 
 
         bool isFirst = DebugManager.Instance.IsPlayFirstVibration;

@@ -52,6 +52,6 @@ public class M202 : WeaponBase
 
 	protected override void PlayEffect()
 	{
-		CreateEffect(IsArsenalWeapon ? WeaponEffectType.M70Arsenal : WeaponEffectType.M70, currentShootEffectTransform);
+		CreateEffect(IsArsenalWeapon ? WeaponEffectType.OnFakeShot : WeaponEffectType.OnShot, currentShootEffectTransform);
 	}
 }

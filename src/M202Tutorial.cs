@@ -50,6 +50,6 @@ public class M202Tutorial : TutorialWeapon
 
 	protected override void PlayEffect()
 	{
-		CreateEffect(IsArsenalWeapon ? WeaponEffectType.M70Arsenal : WeaponEffectType.M70, currentShootEffectTransform);
+		CreateEffect(IsArsenalWeapon ? WeaponEffectType.OnFakeShot : WeaponEffectType.OnShot, currentShootEffectTransform);
 	}
 }

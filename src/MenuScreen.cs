@@ -1,4 +1,3 @@
-using EasyMobile;
 using System;
 using System.Linq;
 using System.Text;
@@ -445,7 +444,7 @@ public class MenuScreen : GUIScreen {
         storeItem.Buy((isPurchased) => { });
     }
 
-    private void ShopManager_OnPurchaseSuccessful(ShopItem shopItem, bool isRestored) {
+    private void ShopManager_OnPurchaseSuccessful(StoreItem shopItem, bool isRestored) {
         // Any subscription purchase also removes the banner.
         if (shopItem.ShopItemID == "removeads" || shopItem is SubscriptionStoreItem) {
             SingletonMonoBehaviour<AdvertisingManager>.Instance.HideBanner();

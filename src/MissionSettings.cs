@@ -9,6 +9,7 @@ using UnityEngine;
 public enum MissionType
 {
 	None = 0,
+	TestMission = 1,
 	DefuseGunGlobal = 3,
 	BulletsWithDefusedGunGlobal = 8,
 	PlatformGlobal = 9,

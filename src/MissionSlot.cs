@@ -100,7 +100,7 @@ public class MissionSlot : MonoBehaviour
 			this.changeProgressTween.SetEndState(0f, null);
 			// Three stars gets the green effect, anything else yellow; on non-retina screens the
 			// effect is halved in scale.
-			SingletonMonoBehaviour<EffectManager>.Instance.PlayEffectWith((starsCount != 3) ? EffectType.YellowUI : EffectType.GreenUI, this.missionButton.transform, false).transform.localScale /= ((!tk2dSystem.IsRetina) ? 2f : 1f);
+			SingletonMonoBehaviour<EffectManager>.Instance.PlayEffectWith((starsCount != 3) ? EffectType.GetStar : EffectType.GetAllStars, this.missionButton.transform, false).transform.localScale /= ((!tk2dSystem.IsRetina) ? 2f : 1f);
 			this.InitSlotColors(starsCount);
 			SingletonMonoBehaviour<AudioManager>.Instance.PlaySingleAudioWithKey("MISSION_STAR_CHANGE", null);
 		}, delay);

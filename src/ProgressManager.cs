@@ -3,12 +3,11 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
 using System.Text;
-using LowLevel;
+using Newtonsoft.Json;
 using UnityEngine;
 using UnityEngine.Analytics;
-using UnityEngine.Networking;
-using UnityEngine.Veltano;
 using Debug = CustomDebug;
+using Object = System.Object;
 
 /// <summary>
 /// Singleton that owns saved player progress: every value lives in CustomPlayerPrefs under a fixed
@@ -65,15 +64,15 @@ public class ProgressManager : SingletonMonoBehaviour<ProgressManager>
         set
         {
             this.cheatedTime = value;
-            // Strictly greater than the offset: exactly 5 minutes of skew still counts as Fair.
-            // Negative skew (device behind the server) is always Fair.
+            // Strictly greater than the offset: exactly 5 minutes of skew still counts as Normal.
+            // Negative skew (device behind the server) is always Normal.
             if (this.cheatedTime.TotalMinutes > userTimeInMinutesOffset)
             {
-                this.CurrentTimeState = TimeState.Cheat;
+                this.CurrentTimeState = TimeState.Cheated;
             }
             else
             {
-                this.CurrentTimeState = TimeState.Fair;
+                this.CurrentTimeState = TimeState.Normal;
             }
         }
     }

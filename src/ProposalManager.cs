@@ -730,11 +730,11 @@ public class ProposalManager : SingletonMonoBehaviour<ProposalManager>
     {
         if (IsSuperFoolishPopupAvailable)
         {
-            return OnStartAppProposalType.SuperFoolishOffer;
+            return OnStartAppProposalType.FirstLaunchSubscription;
         }
         else if (GiftManager.Instance.IsGiftAvailable && ProgressManager.Instance.BattleCount >= 1)
         {
-            return OnStartAppProposalType.GiftForGames;
+            return OnStartAppProposalType.DailyGift;
         }
         else if (SubscriptionManager.Instance.IsSubscriptionActive
             && SubscriptionManager.Instance.SubscriptionRewardCount > 0
@@ -746,7 +746,7 @@ public class ProposalManager : SingletonMonoBehaviour<ProposalManager>
         else if (
             IsNonActiveRewardAvailable && GameManager.Instance.CurrentGameState == GameState.Menu)
         {
-            return OnStartAppProposalType.NonActiveReward;
+            return OnStartAppProposalType.GetReward;
         }
 
         return OnStartAppProposalType.None;

@@ -166,7 +166,8 @@ public enum GameState
 	LeaderBoard,
 	Achivements,
 	Bank,
-	Missions
+	Missions,
+	MissionCompleted
 }
 
 /// <summary>

@@ -178,7 +178,7 @@ public class SelectWeaponScreen : MonoBehaviour
 				GUIWeapon currentGun = scrollContentItems[currentIndex].GUIWeapon;
 				// Free weapons are granted simply by scrolling onto them, before the open check
 				// below reads OpenedGuns.
-				if (currentGun.BuyType == GunShopType.Free)
+				if (currentGun.BuyType == GunShopType.Usual)
 				{
 					ProgressManager.AddNewGun(currentGun.GunType);
 				}

@@ -608,7 +608,7 @@ public class WeaponBase : MonoBehaviour
 
 	protected virtual void PlayEffect()
 	{
-		CreateEffect(IsArsenalWeapon ? WeaponEffectType.BaseEffectForArsenal : WeaponEffectType.PlayShootEffect, effectTransform);
+		CreateEffect(IsArsenalWeapon ? WeaponEffectType.OnFakeShot : WeaponEffectType.OnShot, effectTransform);
 	}
 
 	protected void CreateEffect(WeaponEffectType type, Transform parent)

@@ -76,7 +76,7 @@ public class WeaponWithGrenadeLauncher : WeaponBase
         // declared in.
         AddForceToWeapon(topForce, rightForce, bottomForce, leftForce);
 
-        CreateEffect(IsArsenalWeapon ? WeaponEffectType.GrenadeLauncherShotArsenal : WeaponEffectType.GrenadeLauncherShot,
+        CreateEffect(IsArsenalWeapon ? WeaponEffectType.AdditionalFakeShotEffect : WeaponEffectType.AdditionalShotEffect,
                      launcherFireTransform);
 
         WeaponSound.PlaySoundWithType(WeaponSoundType.GrenadeLauncherShot);

@@ -1,4 +1,3 @@
-using BestHTTP.Connections;
 using BestHTTP;
 using BestHTTP.Extensions;
 

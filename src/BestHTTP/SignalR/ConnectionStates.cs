@@ -1,8 +1,6 @@
 using BestHTTP;
-using BestHTTP.Cookies;
 using BestHTTP.Logger;
 using BestHTTP.SignalR.Authentication;
-using BestHTTP.SignalR.Call;
 using BestHTTP.SignalR.Hubs;
 using BestHTTP.SignalR.JsonEncoders;
 using BestHTTP.SignalR.Messages;

@@ -1,4 +1,3 @@
-using BestHTTP.SignalR.Call;
 using BestHTTP.SignalR.Hubs;
 using BestHTTP.SignalR.Messages;
 

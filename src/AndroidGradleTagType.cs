@@ -1,0 +1,8 @@
+/// <summary>
+/// The gradle block a line is written into.
+/// </summary>
+public enum AndroidGradleTagType
+{
+    Dependencies,
+    Repositories
+}

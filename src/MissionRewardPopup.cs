@@ -1,0 +1,40 @@
+using System;
+using UnityEngine;
+
+/// <summary>
+/// Reward for the stars a mission run added: coins per new star, multiplied after a video. Once
+/// claimed, the game goes on to the mission result.
+/// </summary>
+public class MissionRewardPopup : X2Popup
+{
+    private const string HEADER_KEY = "ui.popup.x2.missionreward";
+
+    [SerializeField] [Header("Stars")]
+    private tk2dSprite[] starsSprites;
+    [SerializeField] private Color completedStarColor;
+    [SerializeField] private Color disabledStarColor;
+
+    public int StarCount { get; set; }
+
+    public override void InitPopup(X2PopupType type, Action claimCallback = null)
+    {
+        // Only stars above the stored best of this mission are paid.
+        int newStars = StarCount - SingletonMonoBehaviour<MissionManager>.Instance.CurrentMission.LastStarCount;
+        rewardValue = CachedProposalManager.MissionReward * newStars;
+        rewardMultiplier = CachedProposalManager.MultiplierOnPopup;
+
+        base.InitPopup(type, claimCallback);
+
+        headerText.text = SingletonMonoBehaviour<LocalisationManager>.Instance.GetTextByKey(HEADER_KEY);
+
+        for (int i = 0; i < starsSprites.Length; i++)
+        {
+            starsSprites[i].color = i < StarCount ? completedStarColor : disabledStarColor;
+        }
+    }
+
+    protected override void OnHideAction()
+    {
+        SingletonMonoBehaviour<GameManager>.Instance.CurrentGameState = StarCount == 3 ? GameState.MissionCompleted : GameState.Result;
+    }
+}

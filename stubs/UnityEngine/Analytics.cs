@@ -1,0 +1,37 @@
+// Stand-in for the Unity engine: Analytics events and remote settings.
+using System;
+using System.Collections.Generic;
+using System.Linq;
+
+namespace UnityEngine.Analytics
+{
+	public enum AnalyticsResult
+	{
+		Ok = 0
+	}
+
+	public static class Analytics
+	{
+		public static AnalyticsResult CustomEvent(string customEventName)
+		{
+			return CustomEvent(customEventName, null);
+		}
+
+		public static AnalyticsResult CustomEvent(string customEventName, IDictionary<string, object> eventData)
+		{
+			string parameters = eventData == null ? string.Empty : string.Join(", ", eventData.Select(pair => pair.Key + "=" + pair.Value));
+			Console.Error.WriteLine("analytics: " + customEventName + " {" + parameters + "}");
+			return AnalyticsResult.Ok;
+		}
+	}
+}
+
+namespace UnityEngine
+{
+	public static class RemoteSettings
+	{
+		public delegate void UpdatedEventHandler();
+
+		public static event UpdatedEventHandler Updated;
+	}
+}

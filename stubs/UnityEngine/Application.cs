@@ -1,0 +1,145 @@
+// Stand-in for the Unity engine: Application, Screen, Debug and the device's Java bridge.
+using System;
+
+namespace UnityEngine
+{
+	public enum NetworkReachability
+	{
+		NotReachable = 0,
+		ReachableViaCarrierDataNetwork = 1,
+		ReachableViaLocalAreaNetwork = 2
+	}
+
+	public static class Application
+	{
+		public static string productName
+		{
+			get
+			{
+				return "Game";
+			}
+		}
+
+		public static string version
+		{
+			get
+			{
+				return "1.0";
+			}
+		}
+
+		public static bool isEditor
+		{
+			get
+			{
+				return false;
+			}
+		}
+
+		public static SystemLanguage systemLanguage
+		{
+			get
+			{
+				return SystemLanguage.English;
+			}
+		}
+
+		public static NetworkReachability internetReachability
+		{
+			get
+			{
+				return string.IsNullOrEmpty(Environment.GetEnvironmentVariable("GAME_SERVER_URL")) ? NetworkReachability.NotReachable : NetworkReachability.ReachableViaLocalAreaNetwork;
+			}
+		}
+
+		public static void OpenURL(string url)
+		{
+			Console.WriteLine("open url: " + url);
+		}
+
+		public static void Quit()
+		{
+			EngineLoop.QuitRequested = true;
+		}
+	}
+
+	public static class Screen
+	{
+		public static int width
+		{
+			get
+			{
+				return 640;
+			}
+		}
+
+		public static int height
+		{
+			get
+			{
+				return 1136;
+			}
+		}
+	}
+
+	public static class Debug
+	{
+		public static void Log(object message)
+		{
+			Console.Error.WriteLine(message);
+		}
+
+		public static void LogWarning(object message)
+		{
+			Console.Error.WriteLine("warning: " + message);
+		}
+
+		public static void LogError(object message)
+		{
+			Console.Error.WriteLine("error: " + message);
+		}
+
+		public static void LogException(Exception exception)
+		{
+			Console.Error.WriteLine("exception: " + exception);
+		}
+
+		public static void DrawLine(Vector3 start, Vector3 end, Color color, float duration)
+		{
+		}
+	}
+
+	public class AndroidJavaObject : IDisposable
+	{
+		private readonly string className;
+
+		public AndroidJavaObject(string className, params object[] args)
+		{
+			this.className = className;
+		}
+
+		public T GetStatic<T>(string fieldName)
+		{
+			return (T)(object)new AndroidJavaObject(className + "." + fieldName);
+		}
+
+		public void Call(string methodName, params object[] args)
+		{
+			if (methodName == "exitGame")
+			{
+				Application.Quit();
+			}
+		}
+
+		public void Dispose()
+		{
+		}
+	}
+
+	public class AndroidJavaClass : AndroidJavaObject
+	{
+		public AndroidJavaClass(string className) : base(className)
+		{
+		}
+	}
+}

@@ -1,0 +1,243 @@
+// Stand-in for the Unity engine: the scene and its frame loop, driven by the player and the tests.
+using System;
+using System.Collections.Generic;
+
+namespace UnityEngine
+{
+	public static class EngineLoop
+	{
+		internal const float FrameStep = 0.02f;
+
+		internal class PendingInvoke
+		{
+			public MonoBehaviour owner;
+			public string methodName;
+			public float dueTime;
+			public float repeatRate;
+		}
+
+		internal static readonly List<GameObject> roots = new List<GameObject>();
+		internal static readonly List<Component> components = new List<Component>();
+		internal static readonly List<PendingInvoke> invokes = new List<PendingInvoke>();
+		private static readonly List<KeyValuePair<Object, float>> destroys = new List<KeyValuePair<Object, float>>();
+		private static double fixedAccumulator;
+		private static string queuedGUIPress;
+		internal static bool inEndOfFrame;
+
+		public static bool QuitRequested { get; internal set; }
+
+		/// <summary>
+		/// Root objects of the scene in hierarchy order.
+		/// </summary>
+		public static IEnumerable<GameObject> SceneObjects
+		{
+			get
+			{
+				return roots.ToArray();
+			}
+		}
+
+		#region Frame
+
+		public static void Step()
+		{
+			Time.BeginFrame(FrameStep);
+			Input.BeginFrame();
+			RunStarts();
+			fixedAccumulator += FrameStep * Time.timeScale;
+			while (fixedAccumulator >= Time.fixedDeltaTime - 1e-6)
+			{
+				fixedAccumulator -= Time.fixedDeltaTime;
+				Time.inFixedStep = true;
+				Broadcast("FixedUpdate");
+				Physics2D.Simulate(Time.fixedDeltaTime);
+				Time.inFixedStep = false;
+			}
+			RunStarts();
+			Broadcast("Update");
+			RunInvokes();
+			Coroutine.RunDue(false);
+			Broadcast("LateUpdate");
+			GUI.pressPrefix = queuedGUIPress;
+			queuedGUIPress = null;
+			Broadcast("OnGUI");
+			GUI.pressPrefix = null;
+			inEndOfFrame = true;
+			Coroutine.RunDue(true);
+			inEndOfFrame = false;
+			RunDestroys();
+			Input.EndFrame();
+		}
+
+		public static void Run(float seconds)
+		{
+			int frames = (int)Math.Round(seconds / FrameStep);
+			for (int i = 0; i < frames; i++)
+			{
+				Step();
+			}
+		}
+
+		public static void Reset()
+		{
+			foreach (GameObject root in roots.ToArray())
+			{
+				root.DestroyNow();
+			}
+			roots.Clear();
+			components.Clear();
+			invokes.Clear();
+			destroys.Clear();
+			Coroutine.StopAll();
+			Physics2D.Clear();
+			fixedAccumulator = 0;
+			queuedGUIPress = null;
+			QuitRequested = false;
+			Time.Reset();
+			Input.Reset();
+			PlayerPrefs.Unload();
+		}
+
+		private static void RunStarts()
+		{
+			bool startedAny = true;
+			while (startedAny)
+			{
+				startedAny = false;
+				foreach (Component component in components.ToArray())
+				{
+					MonoBehaviour behaviour = component as MonoBehaviour;
+					if (!ReferenceEquals(behaviour, null) && behaviour.enableCalled && !behaviour.started && !behaviour.isDestroyed)
+					{
+						behaviour.CallStart();
+						startedAny = true;
+					}
+				}
+			}
+		}
+
+		private static void Broadcast(string message)
+		{
+			foreach (Component component in components.ToArray())
+			{
+				MonoBehaviour behaviour = component as MonoBehaviour;
+				if (!ReferenceEquals(behaviour, null) && behaviour.enableCalled && behaviour.started && !behaviour.isDestroyed && behaviour.HasMessage(message))
+				{
+					behaviour.SendMessageNow(message);
+				}
+			}
+		}
+
+		private static void SendToActive(string message, object argument)
+		{
+			foreach (Component component in components.ToArray())
+			{
+				MonoBehaviour behaviour = component as MonoBehaviour;
+				if (!ReferenceEquals(behaviour, null) && behaviour.enableCalled && !behaviour.isDestroyed)
+				{
+					behaviour.SendMessageNow(message, argument);
+				}
+			}
+		}
+
+		private static void RunInvokes()
+		{
+			foreach (PendingInvoke pending in invokes.ToArray())
+			{
+				if (!invokes.Contains(pending) || Time.time < pending.dueTime)
+				{
+					continue;
+				}
+				if (pending.repeatRate > 0f)
+				{
+					pending.dueTime += pending.repeatRate;
+				}
+				else
+				{
+					invokes.Remove(pending);
+				}
+				pending.owner.SendMessageNow(pending.methodName);
+			}
+		}
+
+		internal static void ScheduleDestroy(Object obj, float delay)
+		{
+			destroys.Add(new KeyValuePair<Object, float>(obj, Time.time + delay));
+		}
+
+		private static void RunDestroys()
+		{
+			List<KeyValuePair<Object, float>> due = destroys.FindAll(entry => entry.Value <= Time.time);
+			while (due.Count > 0)
+			{
+				destroys.RemoveAll(entry => entry.Value <= Time.time);
+				foreach (KeyValuePair<Object, float> entry in due)
+				{
+					entry.Key.DestroyNow();
+				}
+				due = destroys.FindAll(entry => entry.Value <= Time.time);
+			}
+		}
+
+		internal static IEnumerable<Component> FindActive(Type type)
+		{
+			List<Component> found = new List<Component>();
+			foreach (GameObject root in roots)
+			{
+				CollectActive(root, type, found);
+			}
+			return found;
+		}
+
+		private static void CollectActive(GameObject current, Type type, List<Component> found)
+		{
+			if (!current.activeSelf || current.isDestroyed)
+			{
+				return;
+			}
+			foreach (Component component in current.components)
+			{
+				if (type.IsInstanceOfType(component))
+				{
+					found.Add(component);
+				}
+			}
+			foreach (Transform child in current.transform.children)
+			{
+				CollectActive(child.gameObject, type, found);
+			}
+		}
+
+		#endregion
+
+		#region Player input and application events
+
+		public static void PressBack()
+		{
+			Input.QueueKey(KeyCode.Escape);
+		}
+
+		public static void PressGUI(string labelPrefix)
+		{
+			queuedGUIPress = labelPrefix;
+		}
+
+		public static void SendApplicationFocus(bool focus)
+		{
+			SendToActive("OnApplicationFocus", focus);
+		}
+
+		public static void SendApplicationPause(bool pause)
+		{
+			SendToActive("OnApplicationPause", pause);
+		}
+
+		public static void SendApplicationQuit()
+		{
+			SendToActive("OnApplicationQuit", null);
+			PlayerPrefs.Save();
+		}
+
+		#endregion
+	}
+}

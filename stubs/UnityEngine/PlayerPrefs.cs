@@ -1,0 +1,104 @@
+// Stand-in for the Unity engine: PlayerPrefs kept in a JSON file named by GAME_PREFS_FILE.
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Text.Json;
+
+namespace UnityEngine
+{
+	public static class PlayerPrefs
+	{
+		private class Store
+		{
+			public Dictionary<string, int> ints { get; set; } = new Dictionary<string, int>();
+			public Dictionary<string, float> floats { get; set; } = new Dictionary<string, float>();
+			public Dictionary<string, string> strings { get; set; } = new Dictionary<string, string>();
+		}
+
+		private static Store store;
+
+		private static string FilePath
+		{
+			get
+			{
+				string path = Environment.GetEnvironmentVariable("GAME_PREFS_FILE");
+				return string.IsNullOrEmpty(path) ? "playerprefs.json" : path;
+			}
+		}
+
+		private static Store Loaded
+		{
+			get
+			{
+				if (store == null)
+				{
+					store = File.Exists(FilePath) ? JsonSerializer.Deserialize<Store>(File.ReadAllText(FilePath)) : new Store();
+				}
+				return store;
+			}
+		}
+
+		public static int GetInt(string key, int defaultValue = 0)
+		{
+			int value;
+			return Loaded.ints.TryGetValue(key, out value) ? value : defaultValue;
+		}
+
+		public static float GetFloat(string key, float defaultValue = 0f)
+		{
+			float value;
+			return Loaded.floats.TryGetValue(key, out value) ? value : defaultValue;
+		}
+
+		public static string GetString(string key, string defaultValue = "")
+		{
+			string value;
+			return Loaded.strings.TryGetValue(key, out value) ? value : defaultValue;
+		}
+
+		public static void SetInt(string key, int value)
+		{
+			DeleteKey(key);
+			Loaded.ints[key] = value;
+		}
+
+		public static void SetFloat(string key, float value)
+		{
+			DeleteKey(key);
+			Loaded.floats[key] = value;
+		}
+
+		public static void SetString(string key, string value)
+		{
+			DeleteKey(key);
+			Loaded.strings[key] = value;
+		}
+
+		public static bool HasKey(string key)
+		{
+			return Loaded.ints.ContainsKey(key) || Loaded.floats.ContainsKey(key) || Loaded.strings.ContainsKey(key);
+		}
+
+		public static void DeleteKey(string key)
+		{
+			Loaded.ints.Remove(key);
+			Loaded.floats.Remove(key);
+			Loaded.strings.Remove(key);
+		}
+
+		public static void DeleteAll()
+		{
+			store = new Store();
+		}
+
+		public static void Save()
+		{
+			File.WriteAllText(FilePath, JsonSerializer.Serialize(Loaded, new JsonSerializerOptions { WriteIndented = true }));
+		}
+
+		internal static void Unload()
+		{
+			store = null;
+		}
+	}
+}

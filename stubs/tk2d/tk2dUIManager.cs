@@ -1,0 +1,33 @@
+// Stand-in for 2D Toolkit: the UI manager; only its switch that lets UI items take input.
+using UnityEngine;
+
+public class tk2dUIManager : MonoBehaviour
+{
+	private static tk2dUIManager instance;
+
+	[SerializeField]
+	private bool inputEnabled = true;
+
+	public static tk2dUIManager Instance
+	{
+		get
+		{
+			// Created on first use when the scene holds none.
+			if (instance == null)
+			{
+				instance = FindObjectOfType<tk2dUIManager>();
+				if (instance == null)
+				{
+					instance = new GameObject("tk2dUIManager").AddComponent<tk2dUIManager>();
+				}
+			}
+			return instance;
+		}
+	}
+
+	public bool InputEnabled
+	{
+		get { return inputEnabled; }
+		set { inputEnabled = value; }
+	}
+}
