@@ -98,7 +98,7 @@ public class Commands
 	private void Show()
 	{
 		output.WriteLine("state: " + GameManager.Instance.CurrentGameState);
-		GUIScreen screen = UnityEngine.Object.FindObjectsOfType<GUIScreen>().FirstOrDefault(s => s.gameObject.activeInHierarchy);
+		GUIScreen screen = UnityEngine.Object.FindObjectsOfType<GUIScreen>().FirstOrDefault(s => s.gameObject.activeInHierarchy && s.Type != ScreenType.Universal);
 		output.WriteLine("screen: " + (screen != null ? screen.Type.ToString() : "None"));
 		GUIPopup popup = GUIManager.ActivePopup;
 		output.WriteLine("popup: " + (popup != null ? popup.TypePopup.ToString() : "None"));
@@ -112,9 +112,10 @@ public class Commands
 				output.WriteLine("  " + label.gameObject.name + ": " + label.text.Replace("\n", " "));
 			}
 		}
-		foreach (LLNotificationManager.LocalNotification reminder in LLNotificationManager.Scheduled)
+		foreach (IGrouping<string, LLNotificationManager.LocalNotification> reminders in LLNotificationManager.Scheduled.GroupBy(n => n.Key))
 		{
-			output.WriteLine("reminder: " + reminder.Key + " at " + reminder.FireDate.ToString("yyyy-MM-dd HH:mm") + ": " + reminder.Body);
+			LLNotificationManager.LocalNotification next = reminders.OrderBy(n => n.FireDate).First();
+			output.WriteLine("reminders: " + reminders.Key + " x" + reminders.Count() + ", next " + next.FireDate.ToString("yyyy-MM-dd HH:mm") + ": " + next.Body);
 		}
 	}
 
@@ -124,11 +125,11 @@ public class Commands
 		ScriptableSingleton<LLGPGSSettings>.Instance.MakePreProcessBuildActions();
 		foreach (AndroidGradleElement element in LLGPGSSettings.AndroidSettings.AndroidGradleElements)
 		{
-			output.WriteLine("gradle: " + element);
+			output.WriteLine("gradle " + element.Type + ": " + element.Text);
 		}
 		foreach (AndroidManifestElement element in LLGPGSSettings.AndroidSettings.AndroidManifestElements)
 		{
-			output.WriteLine("manifest: " + element);
+			output.WriteLine("manifest " + element.Parent + ": " + element.Text);
 		}
 	}
 }

@@ -16,8 +16,6 @@ public static class Scene
 {
 	private const int BLANK_CHILD_DEPTH = 4;
 
-	private static readonly string[] sceneFiles = { "scene.json", "prefabs.json" };
-
 	/// <summary>
 	/// Abstract or base types that a blank child gets a concrete component for.
 	/// </summary>
@@ -47,17 +45,24 @@ public static class Scene
 		roots.Clear();
 		pendingValues.Clear();
 		List<GameObject> awake = new List<GameObject>();
-		foreach (string file in sceneFiles)
+		foreach (string file in Directory.GetFiles(DataFolder, "*.json").OrderBy(f => f, StringComparer.Ordinal))
 		{
-			foreach (JObject node in JArray.Parse(File.ReadAllText(Path.Combine(DataFolder, file))))
+			foreach (JObject node in JArray.Parse(File.ReadAllText(file)))
 			{
-				// Every root starts inactive, so nothing wakes before the whole scene is wired.
-				GameObject root = Create(node, null);
-				roots.Add(root);
-				if (node["active"] == null || (bool)node["active"])
+				// Every root starts inactive, so nothing wakes before the whole scene is wired; a
+				// root named again in another file gets the new children.
+				GameObject root = roots.FirstOrDefault(r => r.name == (string)node["name"]);
+				if (root == null)
 				{
-					awake.Add(root);
+					root = new GameObject((string)node["name"]);
+					root.SetActive(false);
+					roots.Add(root);
+					if (node["active"] == null || (bool)node["active"])
+					{
+						awake.Add(root);
+					}
 				}
+				Populate(root, node);
 			}
 		}
 		foreach (KeyValuePair<Component, JObject> pending in pendingValues)
@@ -71,24 +76,19 @@ public static class Scene
 				Fill(component, 0);
 			}
 		}
-		foreach (GameObject root in awake)
-		{
-			root.SetActive(true);
-		}
+		EngineLoop.ActivateTogether(awake);
+		EngineLoop.Step();
 	}
 
-	private static GameObject Create(JObject node, Transform parent)
+	private static void Populate(GameObject go, JObject node)
 	{
-		GameObject go = new GameObject((string)node["name"]);
-		bool active = node["active"] == null || (bool)node["active"];
-		if (parent == null)
+		if (node["position"] != null)
 		{
-			go.SetActive(false);
+			go.transform.localPosition = ToVector3(node["position"]);
 		}
-		else
+		if (node["scale"] != null)
 		{
-			go.transform.SetParent(parent, false);
-			go.SetActive(active);
+			go.transform.localScale = ToVector3(node["scale"]);
 		}
 		JObject components = node["components"] as JObject;
 		if (components != null)
@@ -105,10 +105,17 @@ public static class Scene
 		{
 			foreach (JObject child in children)
 			{
-				Create(child, go.transform);
+				GameObject childObject = new GameObject((string)child["name"]);
+				childObject.transform.SetParent(go.transform, false);
+				childObject.SetActive(child["active"] == null || (bool)child["active"]);
+				Populate(childObject, child);
 			}
 		}
-		return go;
+	}
+
+	private static Vector3 ToVector3(JToken token)
+	{
+		return new Vector3((float)token[0], (float)token[1], token.Count() > 2 ? (float)token[2] : 0f);
 	}
 
 	public static Type FindType(string name)
@@ -125,28 +132,43 @@ public static class Scene
 	}
 
 	/// <summary>
-	/// Values go through JsonUtility; strings starting with '@' name objects by their path.
+	/// Values go through JsonUtility; then every string starting with '@' in a field that holds
+	/// objects names an object by its path, and "file:NAME" a text file under Data/.
 	/// </summary>
 	private static void Apply(Component component, JObject values)
 	{
-		JObject plain = new JObject();
+		JsonUtility.FromJsonOverwrite(values.ToString(), component);
+		Link(component, values);
+	}
+
+	private static object Link(object target, JObject values)
+	{
 		foreach (JProperty property in values.Properties())
 		{
-			FieldInfo field = FindField(component.GetType(), property.Name);
+			FieldInfo field = FindField(target.GetType(), property.Name);
 			if (field == null)
 			{
-				throw new ArgumentException(component.GetType().Name + " has no field " + property.Name);
+				throw new ArgumentException(target.GetType().Name + " has no field " + property.Name);
 			}
-			if (IsReference(field.FieldType) || IsReferenceCollection(field.FieldType))
+			Type type = field.FieldType;
+			if (IsReference(type) || IsReferenceCollection(type))
 			{
-				field.SetValue(component, Resolve(property.Value, field.FieldType));
+				field.SetValue(target, Resolve(property.Value, type));
 			}
-			else
+			else if (property.Value is JObject)
 			{
-				plain.Add(property.Name, property.Value);
+				field.SetValue(target, Link(field.GetValue(target), (JObject)property.Value));
+			}
+			else if (property.Value is JArray && property.Value.Any(item => item is JObject))
+			{
+				IList list = (IList)field.GetValue(target);
+				for (int i = 0; i < list.Count; i++)
+				{
+					list[i] = Link(list[i], (JObject)property.Value[i]);
+				}
 			}
 		}
-		JsonUtility.FromJsonOverwrite(plain.ToString(), component);
+		return target;
 	}
 
 	private static object Resolve(JToken token, Type type)
@@ -171,6 +193,10 @@ public static class Scene
 		if (path == null)
 		{
 			return null;
+		}
+		if (path.StartsWith("file:"))
+		{
+			return new TextAsset(File.ReadAllText(Path.Combine(DataFolder, path.Substring(5))));
 		}
 		GameObject go = FindPath(path.TrimStart('@'));
 		if (go == null)
@@ -236,6 +262,27 @@ public static class Scene
 
 	private static object Blank(Component owner, string name, Type type, int depth)
 	{
+		// Assets that are not components are made blank on their own.
+		if (type == typeof(Material))
+		{
+			return new Material(Shader.Find(name));
+		}
+		if (type == typeof(Texture2D) || type == typeof(Texture))
+		{
+			return new Texture2D(1, 1);
+		}
+		if (type == typeof(Mesh))
+		{
+			return new Mesh();
+		}
+		if (type == typeof(TextAsset))
+		{
+			return new TextAsset(string.Empty);
+		}
+		if (!typeof(Component).IsAssignableFrom(type) && type != typeof(GameObject))
+		{
+			return null;
+		}
 		GameObject child = new GameObject(name);
 		child.transform.SetParent(owner.transform, false);
 		if (type == typeof(GameObject))
@@ -300,7 +347,7 @@ public static class Scene
 		{
 			foreach (FieldInfo field in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
 			{
-				if ((field.IsPublic || field.IsDefined(typeof(SerializeField), false)) && !field.IsInitOnly && !field.IsNotSerialized)
+				if ((field.IsPublic || field.IsDefined(typeof(SerializeField), false)) && !field.IsInitOnly && !field.IsDefined(typeof(NonSerializedAttribute), false))
 				{
 					yield return field;
 				}

@@ -114,7 +114,7 @@ public class ChunkSpawner : MonoBehaviour
 
 	private void DestroyChunk(Transform chunk)
 	{
-		foreach (ChunkPrefabLink link in chunk.GetComponentsInChildren<ChunkPrefabLink>())
+		foreach (ChunkPrefabLink link in chunk.GetComponentsInChildren<ChunkPrefabLink>(true))
 		{
 			link.Clear();
 		}

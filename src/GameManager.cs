@@ -117,16 +117,6 @@ public class GameManager : SingletonMonoBehaviour<GameManager>
 
 	#region MonoBehaviour
 
-	private void OnEnable()
-	{
-		GUIPopup.OnHideActivePopup += GUIPopup_OnHideActivePopup;
-	}
-
-	private void OnDisable()
-	{
-		GUIPopup.OnHideActivePopup -= GUIPopup_OnHideActivePopup;
-	}
-
 	private void Start()
 	{
 		// The start proposal waits for the splash to fade, when input comes back.
@@ -234,26 +224,6 @@ public class GameManager : SingletonMonoBehaviour<GameManager>
 			case OnStartAppProposalType.GetReward:
 				SingletonMonoBehaviour<ProposalManager>.Instance.ShowRewardPopupByType(X2PopupType.Reward);
 				break;
-		}
-	}
-
-	#endregion
-
-	#region Events
-
-	/// <summary>
-	/// The pause and retry popups have no logic of their own: closing the pause popup resumes the
-	/// round and closing the retry offer gives the round up.
-	/// </summary>
-	private void GUIPopup_OnHideActivePopup(GUIPopup popup)
-	{
-		if (popup.TypePopup == PopupType.Pause && currentGameState == GameState.Pause)
-		{
-			CurrentGameState = GameState.Game;
-		}
-		else if (popup.TypePopup == PopupType.RetryByAD && currentGameState == GameState.RetryByAD)
-		{
-			CurrentGameState = GameState.Menu;
 		}
 	}
 

@@ -745,9 +745,6 @@ public class ProgressManager : SingletonMonoBehaviour<ProgressManager>
 
     private void Start()
     {
-        // Overwrites the saved coin balance on every start with the value from DebugManager, so
-        // coins earned in earlier sessions are replaced here.
-        this.Coins = SingletonMonoBehaviour<DebugManager>.Instance.StartCoinsCount;
         foreach (AchivementInfo info in infos)
         {
             // Groups the inspector list by achievement type so each type keeps its tiers in
@@ -763,10 +760,11 @@ public class ProgressManager : SingletonMonoBehaviour<ProgressManager>
             }
         }
 
-        // Guarantees at least the start gun is unlocked on a first run or after the saved list is
-        // emptied.
+        // Guarantees at least the start gun, and the start coins, on a first run or after the saved
+        // list is emptied.
         if(this.OpenedGuns.Count == 0)
             {
+            this.Coins = SingletonMonoBehaviour<DebugManager>.Instance.StartCoinsCount;
             this.AddNewGun(this.startGunType);
         }
 

@@ -452,7 +452,7 @@ public class SelectWeaponScreen : MonoBehaviour
 		tk2dTextMesh[] array2 = centralTexts;
 		foreach (tk2dTextMesh tk2dTextMesh in array2)
 		{
-			tk2dTextMesh.text = text;
+			tk2dTextMesh.text = LocalisationManager.LocalizedStringOrSource(text);
 		}
 	}
 

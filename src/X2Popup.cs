@@ -128,8 +128,7 @@ public class X2Popup : GUIPopup
         var n = new System.Text.StringBuilder("x");
         n.Append(rewardMultiplier.ToString());
         xNLabel.text = n.ToString();
-        // The key itself is assigned, not its localised text.
-        headerText.text = headerKey;
+        headerText.text = LocalisationManager.LocalizedStringOrSource(headerKey);
     }
 
     protected virtual void OnHideAction()

@@ -13,12 +13,12 @@ namespace UnityEngine
 			public MonoBehaviour owner;
 			public string methodName;
 			public float dueTime;
-			public float repeatRate;
 		}
 
 		internal static readonly List<GameObject> roots = new List<GameObject>();
 		internal static readonly List<Component> components = new List<Component>();
 		internal static readonly List<PendingInvoke> invokes = new List<PendingInvoke>();
+		internal static readonly List<MonoBehaviour> startQueue = new List<MonoBehaviour>();
 		private static readonly List<KeyValuePair<Object, float>> destroys = new List<KeyValuePair<Object, float>>();
 		private static double fixedAccumulator;
 		private static string queuedGUIPress;
@@ -71,7 +71,7 @@ namespace UnityEngine
 
 		public static void Run(float seconds)
 		{
-			int frames = (int)Math.Round(seconds / FrameStep);
+			int frames = (int)Math.Ceiling(seconds / FrameStep - 1e-4);
 			for (int i = 0; i < frames; i++)
 			{
 				Step();
@@ -87,6 +87,7 @@ namespace UnityEngine
 			roots.Clear();
 			components.Clear();
 			invokes.Clear();
+			startQueue.Clear();
 			destroys.Clear();
 			Coroutine.StopAll();
 			Physics2D.Clear();
@@ -98,21 +99,25 @@ namespace UnityEngine
 			PlayerPrefs.Unload();
 		}
 
+		/// <summary>
+		/// Start runs in the order the behaviours were first enabled, so an object instantiated in an
+		/// Awake starts before the scene objects that woke after it.
+		/// </summary>
 		private static void RunStarts()
 		{
 			bool startedAny = true;
 			while (startedAny)
 			{
 				startedAny = false;
-				foreach (Component component in components.ToArray())
+				foreach (MonoBehaviour behaviour in startQueue.ToArray())
 				{
-					MonoBehaviour behaviour = component as MonoBehaviour;
-					if (!ReferenceEquals(behaviour, null) && behaviour.enableCalled && !behaviour.started && !behaviour.isDestroyed)
+					if (behaviour.enableCalled && !behaviour.started && !behaviour.isDestroyed)
 					{
 						behaviour.CallStart();
 						startedAny = true;
 					}
 				}
+				startQueue.RemoveAll(behaviour => behaviour.started || behaviour.isDestroyed);
 			}
 		}
 
@@ -144,19 +149,11 @@ namespace UnityEngine
 		{
 			foreach (PendingInvoke pending in invokes.ToArray())
 			{
-				if (!invokes.Contains(pending) || Time.time < pending.dueTime)
-				{
-					continue;
-				}
-				if (pending.repeatRate > 0f)
-				{
-					pending.dueTime += pending.repeatRate;
-				}
-				else
+				if (invokes.Contains(pending) && Time.time >= pending.dueTime)
 				{
 					invokes.Remove(pending);
+					pending.owner.SendMessageNow(pending.methodName);
 				}
-				pending.owner.SendMessageNow(pending.methodName);
 			}
 		}
 
@@ -211,6 +208,28 @@ namespace UnityEngine
 		#endregion
 
 		#region Player input and application events
+
+		/// <summary>
+		/// Activates several roots the way a scene load does: all of them are active before the first
+		/// Awake, so FindObjectOfType inside Awake and OnEnable sees the whole scene.
+		/// </summary>
+		public static void ActivateTogether(IEnumerable<GameObject> sceneRoots)
+		{
+			List<GameObject> activated = new List<GameObject>(sceneRoots);
+			foreach (GameObject root in activated)
+			{
+				root.pending = true;
+				root.SetActive(true);
+			}
+			foreach (GameObject root in activated)
+			{
+				root.pending = false;
+			}
+			foreach (GameObject root in activated)
+			{
+				root.RefreshActivation();
+			}
+		}
 
 		public static void PressBack()
 		{

@@ -9,12 +9,7 @@ namespace UnityEngine
 		internal readonly List<Component> components = new List<Component>();
 		private bool activeSelfValue = true;
 		internal bool pending;
-		public int layer;
-		public string tag = "Untagged";
-
-		public GameObject() : this("New Game Object")
-		{
-		}
+		public int layer { get; set; }
 
 		public GameObject(string name)
 		{
@@ -264,18 +259,6 @@ namespace UnityEngine
 			set
 			{
 				owner.name = value;
-			}
-		}
-
-		public string tag
-		{
-			get
-			{
-				return owner.tag;
-			}
-			set
-			{
-				owner.tag = value;
 			}
 		}
 

@@ -27,7 +27,6 @@ namespace UnityEngine
 		{
 			GameObject copy = new GameObject(source.name, source.activeSelf);
 			copy.layer = source.layer;
-			copy.tag = source.tag;
 			map[source] = copy;
 			Transform sourceTransform = source.transform;
 			Transform copyTransform = copy.transform;
@@ -67,7 +66,7 @@ namespace UnityEngine
 			{
 				foreach (FieldInfo field in type.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
 				{
-					if (field.IsInitOnly || (field.Attributes & FieldAttributes.NotSerialized) != 0 || typeof(Delegate).IsAssignableFrom(field.FieldType))
+					if (field.IsInitOnly || field.IsDefined(typeof(NonSerializedAttribute), false) || typeof(Delegate).IsAssignableFrom(field.FieldType))
 					{
 						continue;
 					}
@@ -92,8 +91,12 @@ namespace UnityEngine
 				return map.TryGetValue(engineObject, out mapped) ? mapped : engineObject;
 			}
 			Type type = value.GetType();
+			if (type.IsPrimitive || type.IsEnum || value is string)
+			{
+				return value;
+			}
 			string space = type.Namespace ?? string.Empty;
-			bool plain = type.IsPrimitive || type.IsEnum || value is string || space == "UnityEngine" || space.StartsWith("System", StringComparison.Ordinal);
+			bool system = space.StartsWith("System", StringComparison.Ordinal);
 			if (type.IsArray)
 			{
 				Array array = (Array)value;
@@ -115,19 +118,19 @@ namespace UnityEngine
 			}
 			if (type.IsValueType)
 			{
-				if (!plain)
+				if (!system && space != "UnityEngine")
 				{
 					CopyFields(value, value, map);
 				}
 				return value;
 			}
-			if (!plain && type.IsDefined(typeof(SerializableAttribute), false))
+			if (!system && type.IsDefined(typeof(SerializableAttribute), false))
 			{
-				object copy = RuntimeHelpers.GetUninitializedObject(type);
+				object copy = type.GetConstructor(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null) != null ? Activator.CreateInstance(type, true) : RuntimeHelpers.GetUninitializedObject(type);
 				CopyFields(value, copy, map);
 				return copy;
 			}
-			return current ?? (plain ? value : null);
+			return current;
 		}
 	}
 }

@@ -83,6 +83,10 @@ namespace UnityEngine
 			if (shouldEnable != enableCalled && awoken)
 			{
 				enableCalled = shouldEnable;
+				if (shouldEnable && !started)
+				{
+					EngineLoop.startQueue.Add(this);
+				}
 				SendMessageNow(shouldEnable ? "OnEnable" : "OnDisable");
 			}
 		}
@@ -118,7 +122,7 @@ namespace UnityEngine
 				SendMessageNow("OnDestroy");
 			}
 			StopAllCoroutines();
-			CancelInvoke();
+			EngineLoop.invokes.RemoveAll(pending => pending.owner == this);
 			base.DestroyNow();
 		}
 
@@ -130,7 +134,7 @@ namespace UnityEngine
 		{
 			if (!gameObject.activeInHierarchy)
 			{
-				Debug.LogError("Coroutine couldn't be started because the the game object '" + name + "' is inactive!");
+				Debug.LogError("Coroutine couldn't be started because the game object '" + name + "' is inactive!");
 				return null;
 			}
 			return Coroutine.Begin(this, routine);
@@ -157,27 +161,7 @@ namespace UnityEngine
 
 		public void Invoke(string methodName, float time)
 		{
-			InvokeRepeating(methodName, time, -1f);
-		}
-
-		public void InvokeRepeating(string methodName, float time, float repeatRate)
-		{
-			EngineLoop.invokes.Add(new EngineLoop.PendingInvoke { owner = this, methodName = methodName, dueTime = Time.time + time, repeatRate = repeatRate });
-		}
-
-		public void CancelInvoke()
-		{
-			EngineLoop.invokes.RemoveAll(pending => pending.owner == this);
-		}
-
-		public void CancelInvoke(string methodName)
-		{
-			EngineLoop.invokes.RemoveAll(pending => pending.owner == this && pending.methodName == methodName);
-		}
-
-		public bool IsInvoking(string methodName)
-		{
-			return EngineLoop.invokes.Exists(pending => pending.owner == this && pending.methodName == methodName);
+			EngineLoop.invokes.Add(new EngineLoop.PendingInvoke { owner = this, methodName = methodName, dueTime = Time.time + time });
 		}
 
 		#endregion

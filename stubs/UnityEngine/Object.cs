@@ -24,11 +24,6 @@ namespace UnityEngine
 			}
 		}
 
-		public int GetInstanceID()
-		{
-			return instanceId;
-		}
-
 		public override string ToString()
 		{
 			return name + " (" + GetType().FullName + ")";
@@ -82,30 +77,15 @@ namespace UnityEngine
 
 		public static T Instantiate<T>(T original) where T : Object
 		{
-			return (T)CloneObject(original, null, false, null, Quaternion.identity);
+			return (T)CloneObject(original, null);
 		}
 
 		public static T Instantiate<T>(T original, Transform parent) where T : Object
 		{
-			return (T)CloneObject(original, parent, false, null, Quaternion.identity);
+			return (T)CloneObject(original, parent);
 		}
 
-		public static T Instantiate<T>(T original, Transform parent, bool worldPositionStays) where T : Object
-		{
-			return (T)CloneObject(original, parent, worldPositionStays, null, Quaternion.identity);
-		}
-
-		public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object
-		{
-			return (T)CloneObject(original, null, false, position, rotation);
-		}
-
-		public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation, Transform parent) where T : Object
-		{
-			return (T)CloneObject(original, parent, false, position, rotation);
-		}
-
-		private static Object CloneObject(Object original, Transform parent, bool worldPositionStays, Vector3? position, Quaternion rotation)
+		private static Object CloneObject(Object original, Transform parent)
 		{
 			if (IsNull(original))
 			{
@@ -122,18 +102,12 @@ namespace UnityEngine
 			Dictionary<Object, Object> map = HierarchyCloner.Clone(sourceObject);
 			GameObject clone = (GameObject)map[sourceObject];
 			clone.name = sourceObject.name + "(Clone)";
-			Transform source = sourceObject.transform;
 			Transform cloneTransform = clone.transform;
 			cloneTransform.SetParent(parent, false);
-			if (position.HasValue)
+			if (parent == null)
 			{
-				cloneTransform.position = position.Value;
-				cloneTransform.rotation = rotation;
-			}
-			else if (parent == null || worldPositionStays)
-			{
-				cloneTransform.position = source.position;
-				cloneTransform.rotation = source.rotation;
+				cloneTransform.position = sourceObject.transform.position;
+				cloneTransform.rotation = sourceObject.transform.rotation;
 			}
 			clone.Materialize();
 			return map[original];
@@ -156,21 +130,9 @@ namespace UnityEngine
 			}
 		}
 
-		public static void DestroyImmediate(Object obj)
-		{
-			if (!IsNull(obj))
-			{
-				obj.DestroyNow();
-			}
-		}
-
 		internal virtual void DestroyNow()
 		{
 			isDestroyed = true;
-		}
-
-		public static void DontDestroyOnLoad(Object target)
-		{
 		}
 
 		#endregion

@@ -14,7 +14,7 @@ namespace UnityEngine
 	{
 		private static readonly HashSet<(Collider2D, Collider2D)> contacts = new HashSet<(Collider2D, Collider2D)>();
 
-		public static Vector2 gravity { get; set; } = new Vector2(0f, -9.81f);
+		public static Vector2 gravity { get; } = new Vector2(0f, -9.81f);
 
 		internal static void Simulate(float step)
 		{
@@ -61,16 +61,22 @@ namespace UnityEngine
 			contacts.UnionWith(touching);
 			foreach ((Collider2D first, Collider2D second) in entered)
 			{
-				if (first.isTrigger || second.isTrigger)
-				{
-					SendContact(first.gameObject, "OnTriggerEnter2D", second);
-					SendContact(second.gameObject, "OnTriggerEnter2D", first);
-				}
-				else
-				{
-					SendContact(first.gameObject, "OnCollisionEnter2D", new Collision2D(second, first));
-					SendContact(second.gameObject, "OnCollisionEnter2D", new Collision2D(first, second));
-				}
+				bool trigger = first.isTrigger || second.isTrigger;
+				SendContact(first, trigger ? "OnTriggerEnter2D" : "OnCollisionEnter2D", trigger ? (object)second : new Collision2D(second));
+				SendContact(second, trigger ? "OnTriggerEnter2D" : "OnCollisionEnter2D", trigger ? (object)first : new Collision2D(first));
+			}
+		}
+
+		/// <summary>
+		/// The message goes to the collider's object and, when the body sits on a parent, to the body's object too.
+		/// </summary>
+		private static void SendContact(Collider2D receiver, string message, object argument)
+		{
+			Rigidbody2D body = receiver.attachedRigidbody;
+			SendContact(receiver.gameObject, message, argument);
+			if (body != null && body.gameObject != receiver.gameObject)
+			{
+				SendContact(body.gameObject, message, argument);
 			}
 		}
 
@@ -101,7 +107,13 @@ namespace UnityEngine
 
 		public float angularVelocity { get; set; }
 
-		public float gravityScale { get; set; } = 1f;
+		[SerializeField] private float m_GravityScale = 1f;
+
+		public float gravityScale
+		{
+			get { return m_GravityScale; }
+			set { m_GravityScale = value; }
+		}
 
 		public float mass { get; set; } = 1f;
 
@@ -145,7 +157,13 @@ namespace UnityEngine
 
 	public class Collider2D : Behaviour
 	{
-		public bool isTrigger { get; set; }
+		[SerializeField] private bool m_IsTrigger;
+
+		public bool isTrigger
+		{
+			get { return m_IsTrigger; }
+			set { m_IsTrigger = value; }
+		}
 
 		public Vector2 offset { get; set; }
 
@@ -166,7 +184,13 @@ namespace UnityEngine
 
 	public sealed class BoxCollider2D : Collider2D
 	{
-		public Vector2 size { get; set; } = Vector2.one;
+		[SerializeField] private Vector2 m_Size = new Vector2(1f, 1f);
+
+		public Vector2 size
+		{
+			get { return m_Size; }
+			set { m_Size = value; }
+		}
 
 		internal override Rect WorldBounds()
 		{
@@ -190,12 +214,10 @@ namespace UnityEngine
 	public class Collision2D
 	{
 		private readonly Collider2D otherCollider;
-		private readonly Collider2D ownCollider;
 
-		internal Collision2D(Collider2D other, Collider2D own)
+		internal Collision2D(Collider2D other)
 		{
 			otherCollider = other;
-			ownCollider = own;
 		}
 
 		public Collider2D collider
@@ -214,43 +236,19 @@ namespace UnityEngine
 			}
 		}
 
-		public Rigidbody2D rigidbody
-		{
-			get
-			{
-				return otherCollider.attachedRigidbody;
-			}
-		}
-
-		public Vector2 relativeVelocity
-		{
-			get
-			{
-				Rigidbody2D own = ownCollider.attachedRigidbody;
-				Rigidbody2D other = otherCollider.attachedRigidbody;
-				return (other != null ? other.velocity : Vector2.zero) - (own != null ? own.velocity : Vector2.zero);
-			}
-		}
 	}
 
 	public class Collider : Component
 	{
 		public bool enabled { get; set; } = true;
-
-		public bool isTrigger { get; set; }
 	}
 
 	public sealed class BoxCollider : Collider
 	{
-		public Vector3 center { get; set; }
-
 		public Vector3 size { get; set; } = Vector3.one;
 	}
 
 	public sealed class Rigidbody : Component
 	{
-		public Vector3 velocity { get; set; }
-
-		public bool isKinematic { get; set; }
 	}
 }

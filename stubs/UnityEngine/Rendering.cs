@@ -96,18 +96,28 @@ namespace UnityEngine
 		}
 	}
 
+	public class Shader : Object
+	{
+		public static Shader Find(string name)
+		{
+			return new Shader { name = name };
+		}
+	}
+
 	public class Material : Object
 	{
+		public Material(Shader shader)
+		{
+			this.shader = shader;
+		}
+
 		public Material(Material source)
 		{
 			name = source.name;
-			color = source.color;
-			mainTexture = source.mainTexture;
+			shader = source.shader;
 		}
 
-		public Color color { get; set; } = Color.white;
-
-		public Texture mainTexture { get; set; }
+		public Shader shader { get; set; }
 	}
 
 	public class Texture : Object
@@ -146,27 +156,16 @@ namespace UnityEngine
 		public float inTangent;
 		public float outTangent;
 
-		public Keyframe(float time, float value)
-		{
-			this.time = time;
-			this.value = value;
-			inTangent = 0f;
-			outTangent = 0f;
-		}
-
-		public Keyframe(float time, float value, float inTangent, float outTangent)
-		{
-			this.time = time;
-			this.value = value;
-			this.inTangent = inTangent;
-			this.outTangent = outTangent;
-		}
 	}
 
 	[Serializable]
 	public class AnimationCurve
 	{
 		public Keyframe[] keys;
+
+		public AnimationCurve() : this(new Keyframe[0])
+		{
+		}
 
 		public AnimationCurve(params Keyframe[] keys)
 		{

@@ -9,16 +9,6 @@ namespace UnityEngine
 
 		public static float time { get; private set; }
 
-		public static float unscaledTime { get; private set; }
-
-		public static float realtimeSinceStartup
-		{
-			get
-			{
-				return unscaledTime;
-			}
-		}
-
 		public static int frameCount { get; private set; }
 
 		public static float timeScale { get; set; } = 1f;
@@ -46,14 +36,12 @@ namespace UnityEngine
 			frameCount++;
 			frameUnscaledDeltaTime = step;
 			frameDeltaTime = step * timeScale;
-			unscaledTime += step;
 			time += frameDeltaTime;
 		}
 
 		internal static void Reset()
 		{
 			time = 0f;
-			unscaledTime = 0f;
 			frameCount = 0;
 			frameDeltaTime = 0f;
 			frameUnscaledDeltaTime = 0f;
