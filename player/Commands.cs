@@ -45,6 +45,8 @@ public class Commands
 				break;
 			case "gui":
 				EngineLoop.PressGUI(string.Join(" ", words.Skip(1)));
+				// The frame of the press, then one that draws the buttons with their new values.
+				EngineLoop.Step();
 				EngineLoop.Step();
 				break;
 			case "show":
@@ -105,12 +107,21 @@ public class Commands
 		output.WriteLine("coins: " + ProgressManager.Instance.Coins);
 		Level level = LevelManager.Instance.CurrentLevel;
 		output.WriteLine("score: " + level.Score + "  best: " + ProgressManager.Instance.BestScore + "  bullets: " + level.BulletsCount);
+		MissionBase mission = MissionManager.Instance.CurrentMission;
+		if (mission != null)
+		{
+			output.WriteLine("mission: " + mission.Type + " " + mission.CurrentGunType + " level " + mission.CurrentLevel + "  progress: " + mission.Progress + "/" + mission.NeedValue + "  stars: " + mission.GetCurrentStarCount() + " (saved " + mission.CurrentStarCount + ")");
+		}
 		foreach (tk2dTextMesh label in UnityEngine.Object.FindObjectsOfType<tk2dTextMesh>())
 		{
 			if (label.gameObject.activeInHierarchy && !string.IsNullOrEmpty(label.text))
 			{
 				output.WriteLine("  " + label.gameObject.name + ": " + label.text.Replace("\n", " "));
 			}
+		}
+		foreach (string button in GUI.Drawn)
+		{
+			output.WriteLine("  debug button: " + button.Replace("\n", " "));
 		}
 		foreach (IGrouping<string, LLNotificationManager.LocalNotification> reminders in LLNotificationManager.Scheduled.GroupBy(n => n.Key))
 		{

@@ -15,6 +15,8 @@ public static class Program
 		{
 		}
 		EngineLoop.SendApplicationQuit();
+		// Unloading the scene disables and destroys every object, as Unity does on quit.
+		EngineLoop.Reset();
 		return 0;
 	}
 }

@@ -90,13 +90,12 @@ public class AchivementSlot : MonoBehaviour {
 		
 		var popup = GUIManager.ShowPopup (PopupType.Achievement) as AchievementPopup;
 		if (popup != null) {
+			string text = info.text;
 			if (info.type == AchivementType.EstimateGame) {
-				// This appends to the shared info text on every click, so repeated clicks add the
-				// suffix again.
-				info.text += ".android";
+				text += ".android";
 			}
 			
-			popup.SetInfo (this, info.text, progress.CurrentValue, progress.NeedValue);
+			popup.SetInfo (this, text, progress.CurrentValue, progress.NeedValue);
 		}
 	}
 	

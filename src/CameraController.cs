@@ -131,7 +131,7 @@ public class CameraController : SingletonMonoBehaviour<CameraController>
 	{
 		// Leaving the round brings the camera down before the weapon is placed again at the
 		// camera's height for the next start.
-		if (nextState == GameState.Menu || nextState == GameState.Missions || nextState == GameState.Result)
+		if (nextState == GameState.Menu || nextState == GameState.Missions || nextState == GameState.Result || nextState == GameState.MissionCompleted)
 		{
 			followY = StartPosition.y;
 			followVelocity = 0;

@@ -28,25 +28,27 @@ public class GUIScreenManager : SingletonMonoBehaviour<GUIScreenManager>
 		}
 	}
 
+	/// <summary>
+	/// Every open builds the screen anew from its prefab, so screens set themselves up in Awake and
+	/// Start; the screen left is destroyed once it has hidden.
+	/// </summary>
 	public GUIScreen ShowScreen(ScreenType type)
 	{
-		GUIScreen nextScreen = screens[type];
-		if (nextScreen == activeScreen && nextScreen.gameObject.activeSelf)
+		if (activeScreen != null && activeScreen.Type == type)
 		{
-			return nextScreen;
+			return activeScreen;
 		}
 
 		GUIScreen previousScreen = activeScreen;
+		GUIScreen nextScreen = Instantiate(screens[type], transform);
 		activeScreen = nextScreen;
-		// A screen already hidden by its own animation is not hidden again.
-		if (previousScreen != null && previousScreen != nextScreen && previousScreen.gameObject.activeSelf)
+		if (previousScreen != null && previousScreen.gameObject.activeSelf)
 		{
-			// No taps reach either screen until the next one starts to open.
 			GUIManager.InputDisable(this);
 			previousScreen.Hide(delegate
 			{
 				GUIManager.InputEnable(this);
-				// A later request may have replaced the screen during the hide.
+				Destroy(previousScreen.gameObject);
 				if (activeScreen == nextScreen)
 				{
 					nextScreen.Show();
@@ -55,6 +57,10 @@ public class GUIScreenManager : SingletonMonoBehaviour<GUIScreenManager>
 		}
 		else
 		{
+			if (previousScreen != null)
+			{
+				Destroy(previousScreen.gameObject);
+			}
 			nextScreen.Show();
 		}
 		return nextScreen;

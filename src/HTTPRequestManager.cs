@@ -7,8 +7,8 @@ using UnityEngine;
 
 /// <summary>
 /// Leaderboard client: posts the best score with its gun and the mission level to both sort paths,
-/// then loads each path's global top and the player's own place. The data is refreshed when the
-/// game loads and on every return to the menu.
+/// then loads each path's global top and the player's own place. The score is posted when the
+/// game loads and when a round ends with a new best.
 /// </summary>
 public class HTTPRequestManager : SingletonMonoBehaviour<HTTPRequestManager>
 {
@@ -166,14 +166,13 @@ public class HTTPRequestManager : SingletonMonoBehaviour<HTTPRequestManager>
 
     private void GameManager_OnGameStateChanged(GameState prevState, GameState nextState)
     {
-        if (nextState == GameState.Menu)
+        // A round ends on the menu, or on the missions screen in a mission game. The chosen gun is
+        // taken rather than the one in play, which may be its tutorial variant.
+        int bestScore = SingletonMonoBehaviour<ProgressManager>.Instance.BestScore;
+        if ((nextState == GameState.Menu || nextState == GameState.Missions) && bestScore != lastBestScore)
         {
-            int bestScore = SingletonMonoBehaviour<ProgressManager>.Instance.BestScore;
-            if (bestScore != lastBestScore)
-            {
-                lastBestScore = bestScore;
-                BestScoreGunType = SingletonMonoBehaviour<LevelManager>.Instance.CurrentLevel.CurrentWeapon.GunType;
-            }
+            lastBestScore = bestScore;
+            BestScoreGunType = SingletonMonoBehaviour<ProgressManager>.Instance.LastChoosenGunType;
             SendScore();
         }
     }

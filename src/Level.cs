@@ -548,7 +548,7 @@ public class Level : MonoBehaviour
                     {
                         CurrentWeapon.StartPosition = CurrentWeapon.CachedTransform.position;
                     }
-                    else if (prevState == GameState.RetryByAD || prevState == GameState.Result)
+                    else if (prevState == GameState.RetryByAD || prevState == GameState.Result || prevState == GameState.MissionCompleted)
                     {
                         CurrentWeapon.CachedRigidbody.velocity = Vector3.zero;
                         CurrentWeapon.CachedRigidbody.angularVelocity = 0;
@@ -696,10 +696,10 @@ public class Level : MonoBehaviour
                 {
                     isSlowMotionPlay = false;
 
-                    if (prevState == GameState.Menu || prevState == GameState.Missions || prevState == GameState.Result)
+                    if (prevState == GameState.Menu || prevState == GameState.Missions || prevState == GameState.Result || prevState == GameState.MissionCompleted)
                     {
                         // A new run resets the score only when it comes from Menu, Missions or
-                        // Result; Pause and RetryByAD keep the current score.
+                        // a result screen; Pause and RetryByAD keep the current score.
                         Score = 0;
                         IsNewBestScoreInCurrentRound = false;
                     }
@@ -734,6 +734,7 @@ public class Level : MonoBehaviour
                 }
 
             case GameState.Result:
+            case GameState.MissionCompleted:
                 {
                     if (SingletonMonoBehaviour<LevelManager>.Instance.CurrentGameMode == GameMode.MissionGame)
                     {

@@ -116,9 +116,9 @@ public class LevelManager : SingletonMonoBehaviour<LevelManager>
                 {
                     WasRetryGameInLastMatch = true;
                 }
-                else if(prev == GameState.Result)
+                else if(prev == GameState.Result || prev == GameState.MissionCompleted)
                 {
-                    // A retry after an ad keeps the current chunks; only a fresh start from Result
+                    // A retry after an ad keeps the current chunks; only a fresh start from a result
                     // regenerates them.
                     CurrentLevel.CurrentChunkSpawner.ResetGeneration(true);
                 }

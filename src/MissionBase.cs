@@ -125,6 +125,8 @@ public class MissionBase : MonoBehaviour
     {
         Progress = 0;
         isMissionCompleted = false;
+        // The next run is measured against the best count now recorded.
+        LastStarCount = CurrentStarCount;
     }
 
     public void MissionComplete()

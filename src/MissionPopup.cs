@@ -55,11 +55,12 @@ public class MissionPopup : GUIPopup
         // The stars held before this run let the missions list play the gain when it opens again.
         missionManager.SaveOldMissionStar(missionManager.LoadMissionStar(missionType, gunType, missionSettings.Level), missionType, gunType, missionSettings.Level);
 
-        if (progressManager.LastChoosenGunType != gunType)
-        {
-            progressManager.LastChoosenGunType = gunType;
-            SingletonMonoBehaviour<LevelManager>.Instance.CurrentLevel.ChangeWeapon(gunType);
-        }
+        progressManager.LastChoosenGunType = gunType;
+        // A fresh gun at the start spot, since the last one may still hang where the previous run
+        // ended; hidden like the gun it replaces, so it wakes up with the Game state.
+        Level level = SingletonMonoBehaviour<LevelManager>.Instance.CurrentLevel;
+        level.ChangeWeapon(gunType);
+        level.CurrentWeapon.gameObject.SetActive(false);
 
         Hide();
 

@@ -7,8 +7,6 @@ using UnityEngine;
 /// </summary>
 public class MissionRewardPopup : X2Popup
 {
-    private const string HEADER_KEY = "ui.popup.x2.missionreward";
-
     [SerializeField] [Header("Stars")]
     private tk2dSprite[] starsSprites;
     [SerializeField] private Color completedStarColor;
@@ -18,14 +16,12 @@ public class MissionRewardPopup : X2Popup
 
     public override void InitPopup(X2PopupType type, Action claimCallback = null)
     {
-        // Only stars above the stored best of this mission are paid.
+        // Only stars above the stored best of this mission are paid. The coins stay pending until
+        // claimed, so a reward left unclaimed is offered again in the menu.
         int newStars = StarCount - SingletonMonoBehaviour<MissionManager>.Instance.CurrentMission.LastStarCount;
-        rewardValue = CachedProposalManager.MissionReward * newStars;
-        rewardMultiplier = CachedProposalManager.MultiplierOnPopup;
+        CachedProposalManager.ShouldGetCoinsOnLevelReward += CachedProposalManager.MissionReward * newStars;
 
         base.InitPopup(type, claimCallback);
-
-        headerText.text = SingletonMonoBehaviour<LocalisationManager>.Instance.GetTextByKey(HEADER_KEY);
 
         for (int i = 0; i < starsSprites.Length; i++)
         {

@@ -110,11 +110,18 @@ public class ShopManager : SingletonMonoBehaviour<ShopManager>
     }
 
     /// <summary>
-    /// A purchase can start only once the store has sent the products.
+    /// A purchase can start only online and once the store has sent the products; offline the
+    /// no-internet popup shows.
     /// </summary>
     public void BuyItem(StoreItem item, Action<bool> onStarted)
     {
-        bool canMakePurchase = IsAllItemsReceived;
+        bool isOnline = Application.internetReachability != NetworkReachability.NotReachable;
+        if (!isOnline)
+        {
+            GUIManager.ShowPopupOver(PopupType.NoInternet);
+        }
+
+        bool canMakePurchase = isOnline && IsAllItemsReceived;
         onStarted(canMakePurchase);
 
         if (canMakePurchase)

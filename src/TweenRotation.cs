@@ -29,25 +29,11 @@ public class TweenRotation : Tweener
 		}
 	}
 
-	public Transform CachedTransform
-	{
-		get
-		{
-			if (cachedTransform == null)
-			{
-				cachedTransform = transform;
-			}
-			return cachedTransform;
-		}
-	}
-
 	[SerializeField]
 	private Vector3 beginRotation;
 
 	[SerializeField]
 	private Vector3 endRotation;
-
-	private Transform cachedTransform;
 
 	protected override void Sample(float value)
 	{

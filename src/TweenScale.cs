@@ -9,20 +9,6 @@ public class TweenScale : Tweener
 
 	public Vector3 endScale = Vector3.one;
 
-	public Transform CachedTransform
-	{
-		get
-		{
-			if (cachedTransform == null)
-			{
-				cachedTransform = transform;
-			}
-			return cachedTransform;
-		}
-	}
-
-	private Transform cachedTransform;
-
 	protected override void Sample(float value)
 	{
 		CachedTransform.localScale = beginScale + (endScale - beginScale) * value;

@@ -29,6 +29,20 @@ public abstract class Tweener : MonoBehaviour, ITweener
 
 	private bool isPlayRequested;
 
+	private Transform cachedTransform;
+
+	public Transform CachedTransform
+	{
+		get
+		{
+			if (cachedTransform == null)
+			{
+				cachedTransform = transform;
+			}
+			return cachedTransform;
+		}
+	}
+
 	#region MonoBehaviour
 
 	protected virtual void OnEnable()

@@ -95,8 +95,7 @@ public class X2Popup : GUIPopup
     }
 
     /// <summary>
-    /// Only the Reward type fills rewardValue and the header here; any other type keeps the values
-    /// left from an earlier call.
+    /// Each type fills rewardValue and the header from the coins pending for it.
     /// </summary>
     public virtual void InitPopup(X2PopupType type, Action claimCallback = null)
     {
@@ -107,6 +106,11 @@ public class X2Popup : GUIPopup
 
         switch (type)
         {
+            case X2PopupType.Mission:
+                rewardValue = CachedProposalManager.ShouldGetCoinsOnLevelReward;
+                rewardMultiplier = CachedProposalManager.MultiplierOnPopup;
+                headerKey = "ui.popup.x2.missionreward";
+                break;
             case X2PopupType.Reward:
                 rewardValue = CachedProposalManager.ShouldGetCoinsOnNotActiveReward;
                 // Pending coins are capped, e.g. 900 pending with a cap of 500 gives 500, and 1000

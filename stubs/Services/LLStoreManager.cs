@@ -1,4 +1,4 @@
-// Stand-in for the billing store plug-in: it answers unpaid unless a test turns AnswerPaid on.
+// Stand-in for the billing store plug-in: it answers unpaid unless a test turns AnswerPaid on, and prints each answer.
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -29,6 +29,7 @@ public static class LLStoreManager
     {
         if (!AnswerPaid)
         {
+            Console.WriteLine("store: " + item.ShopItemID + " not paid");
             onFinished(LLTransactionState.Failed, new SubscriptionResult());
             return;
         }
@@ -60,6 +61,7 @@ public static class LLStoreManager
         {
             purchases[item.ShopItemID] = result;
         }
+        Console.WriteLine("store: " + item.ShopItemID + " purchased");
         onFinished(LLTransactionState.Purchased, result);
     }
 
@@ -70,6 +72,7 @@ public static class LLStoreManager
     {
         if (!AnswerPaid)
         {
+            Console.WriteLine("store: restore found nothing");
             onFinished(false);
             return;
         }
@@ -78,6 +81,7 @@ public static class LLStoreManager
         {
             onRestored(purchase.Key, purchase.Value);
         }
+        Console.WriteLine("store: restored " + purchases.Count);
         onFinished(purchases.Count > 0);
     }
 }

@@ -55,6 +55,11 @@ namespace UnityEngine
 		public static void OpenURL(string url)
 		{
 			Console.WriteLine("open url: " + url);
+			// The page opens outside the game and the player comes back from it.
+			EngineLoop.SendApplicationFocus(false);
+			EngineLoop.SendApplicationPause(true);
+			EngineLoop.SendApplicationPause(false);
+			EngineLoop.SendApplicationFocus(true);
 		}
 
 		public static void Quit()

@@ -60,6 +60,7 @@ namespace UnityEngine
 			Broadcast("LateUpdate");
 			GUI.pressPrefix = queuedGUIPress;
 			queuedGUIPress = null;
+			GUI.Drawn.Clear();
 			Broadcast("OnGUI");
 			GUI.pressPrefix = null;
 			inEndOfFrame = true;

@@ -47,8 +47,14 @@ namespace UnityEngine
 	{
 		internal static string pressPrefix;
 
+		/// <summary>
+		/// The texts of the buttons drawn on the last GUI pass.
+		/// </summary>
+		public static readonly List<string> Drawn = new List<string>();
+
 		public static bool Button(Rect position, string text)
 		{
+			Drawn.Add(text);
 			if (pressPrefix != null && text != null && text.StartsWith(pressPrefix, StringComparison.Ordinal))
 			{
 				pressPrefix = null;
