@@ -6,7 +6,7 @@ using UnityEngine;
 /// </summary>
 public static class Program
 {
-	public static int Main(string[] args)
+	public static void Main()
 	{
 		Scene.Build();
 		Commands commands = new Commands(Console.Out);
@@ -17,6 +17,5 @@ public static class Program
 		EngineLoop.SendApplicationQuit();
 		// Unloading the scene disables and destroys every object, as Unity does on quit.
 		EngineLoop.Reset();
-		return 0;
 	}
 }

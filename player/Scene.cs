@@ -16,22 +16,11 @@ public static class Scene
 {
 	private const int BLANK_CHILD_DEPTH = 4;
 
-	/// <summary>
-	/// Abstract or base types that a blank child gets a concrete component for.
-	/// </summary>
-	private static readonly Dictionary<Type, Type> concreteTypes = new Dictionary<Type, Type>
-	{
-		{ typeof(tk2dBaseSprite), typeof(tk2dSprite) },
-		{ typeof(Renderer), typeof(MeshRenderer) },
-		{ typeof(Collider2D), typeof(BoxCollider2D) },
-		{ typeof(Component), typeof(Transform) },
-	};
-
 	private static readonly List<KeyValuePair<Component, JObject>> pendingValues = new List<KeyValuePair<Component, JObject>>();
 
 	private static readonly List<GameObject> roots = new List<GameObject>();
 
-	public static string DataFolder
+	private static string DataFolder
 	{
 		get { return Path.Combine(AppContext.BaseDirectory, "Data"); }
 	}
@@ -118,7 +107,7 @@ public static class Scene
 		return new Vector3((float)token[0], (float)token[1], token.Count() > 2 ? (float)token[2] : 0f);
 	}
 
-	public static Type FindType(string name)
+	private static Type FindType(string name)
 	{
 		foreach (Assembly assembly in new[] { typeof(GameManager).Assembly, typeof(GameObject).Assembly })
 		{
@@ -210,7 +199,7 @@ public static class Scene
 		return go.GetComponent(type);
 	}
 
-	public static GameObject FindPath(string path)
+	private static GameObject FindPath(string path)
 	{
 		string[] names = path.Split('/');
 		GameObject root = roots.FirstOrDefault(r => r.name == names[0]);
@@ -238,7 +227,7 @@ public static class Scene
 	/// </summary>
 	private static void Fill(Component component, int depth)
 	{
-		if (component == null || component is Transform)
+		if (component is Transform)
 		{
 			return;
 		}
@@ -262,23 +251,7 @@ public static class Scene
 
 	private static object Blank(Component owner, string name, Type type, int depth)
 	{
-		// Assets that are not components are made blank on their own.
-		if (type == typeof(Material))
-		{
-			return new Material(Shader.Find(name));
-		}
-		if (type == typeof(Texture2D) || type == typeof(Texture))
-		{
-			return new Texture2D(1, 1);
-		}
-		if (type == typeof(Mesh))
-		{
-			return new Mesh();
-		}
-		if (type == typeof(TextAsset))
-		{
-			return new TextAsset(string.Empty);
-		}
+		// Assets that are not components, such as textures, stay empty.
 		if (!typeof(Component).IsAssignableFrom(type) && type != typeof(GameObject))
 		{
 			return null;
@@ -293,12 +266,7 @@ public static class Scene
 		{
 			return child.transform;
 		}
-		Type concrete;
-		if (!concreteTypes.TryGetValue(type, out concrete))
-		{
-			concrete = type;
-		}
-		Component component = child.AddComponent(concrete);
+		Component component = child.AddComponent(type);
 		Fill(component, depth + 1);
 		return component;
 	}

@@ -1,5 +1,4 @@
 using System;
-using UnityEngine;
 
 /// <summary>
 /// Rewarded videos, interstitials and the banner, shown through the ad network.

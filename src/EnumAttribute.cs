@@ -6,15 +6,7 @@ using System;
 [AttributeUsage(AttributeTargets.Field)]
 public class EnumAttribute : Attribute
 {
-	private readonly Type enumType;
-
 	public EnumAttribute(Type enumType)
 	{
-		this.enumType = enumType;
-	}
-
-	public Type EnumType
-	{
-		get { return enumType; }
 	}
 }

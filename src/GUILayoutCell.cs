@@ -5,7 +5,7 @@ using UnityEngine;
 /// One cell of a GUILayouter. Its size along the layouter is SizeValue in points for FixedSize, a
 /// share of the layouter length for RelativeFixedSize and a weight of the space left for Flexible.
 /// The cell is moved to the centre of the rect it receives and passes that rect on to the
-/// layouters and handlers on itself, its children and LayoutHandlerObjects.
+/// layouters on itself, its children and LayoutHandlerObjects.
 /// </summary>
 public class GUILayoutCell : MonoBehaviour
 {
@@ -146,11 +146,6 @@ public class GUILayoutCell : MonoBehaviour
 		if (layouter != null)
 		{
 			layouter.UpdateLayout(recievedRect);
-		}
-		ILayoutCellHandler handler = target.GetComponent<ILayoutCellHandler>();
-		if (handler != null)
-		{
-			handler.RepositionForCell(new LayoutCellInfo(this, recievedRect));
 		}
 	}
 }

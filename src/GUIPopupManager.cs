@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using UnityEngine;
 
 /// <summary>
 /// Shows the popups under it by their PopupType, either replacing the open ones or stacked over

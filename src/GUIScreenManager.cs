@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using UnityEngine;
 
 /// <summary>
 /// Knows every screen under it by its ScreenType and keeps one of them open: opening a screen

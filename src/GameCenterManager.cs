@@ -1,5 +1,3 @@
-using UnityEngine;
-
 /// <summary>
 /// Player sign-in name and achievement reports of the platform's game services.
 /// </summary>

@@ -48,12 +48,11 @@ public class GameManager : SingletonMonoBehaviour<GameManager>
 			{
 				return;
 			}
-			GameState prevState = currentGameState;
-			previousGameState = prevState;
+			previousGameState = currentGameState;
 			currentGameState = value;
 			if (OnGameStateChanged != null)
 			{
-				OnGameStateChanged(prevState, value);
+				OnGameStateChanged(previousGameState, value);
 			}
 			// A listener may already have moved on to another state, which opened its own screen.
 			if (currentGameState == value)

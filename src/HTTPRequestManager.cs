@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Text;
 using BestHTTP;
 using Newtonsoft.Json;
-using UnityEngine;
 
 /// <summary>
 /// Leaderboard client: posts the best score with its gun and the mission level to both sort paths,
@@ -143,7 +142,7 @@ public class HTTPRequestManager : SingletonMonoBehaviour<HTTPRequestManager>
             }
         }).Send();
 
-        new HTTPRequest(new Uri(string.Format(PLAYER_URL, sortKey, Uri.EscapeDataString(UserId))), HTTPMethods.Get, (originalRequest, response) =>
+        new HTTPRequest(new Uri(string.Format(PLAYER_URL, sortKey, UserId)), HTTPMethods.Get, (originalRequest, response) =>
         {
             if (response != null && response.IsSuccess)
             {

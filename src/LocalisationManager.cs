@@ -22,7 +22,7 @@ public class LocalisationManager : SingletonMonoBehaviour<LocalisationManager>
 		{
 			if (texts == null)
 			{
-				LanguageAsset asset = languageAssets.Find(item => item.languages != null && item.languages.Contains(Application.systemLanguage));
+				LanguageAsset asset = languageAssets.Find(item => item.languages.Contains(Application.systemLanguage));
 				if (asset.textAsset == null)
 				{
 					asset = languageAssets[0];

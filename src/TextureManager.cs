@@ -5,10 +5,5 @@ public class TextureManager
 {
 	public class TextureInfo
 	{
-		public string path;
-		public int width;
-		public int height;
-		public TextureState state;
-		public TextureDataSource source;
 	}
 }

@@ -2,16 +2,12 @@ using UnityEngine;
 
 /// <summary>
 /// Base of the tweens: moves a factor between 0 (begin state) and 1 (end state) over duration
-/// while enabled, and applies the eased value through Sample. A Once tween disables itself when it
-/// arrives and calls the finished delegate.
+/// while enabled and passes it to Sample, shaped by the curve when useCurve is on. A tween
+/// disables itself when it arrives and calls the finished delegate.
 /// </summary>
 public abstract class Tweener : MonoBehaviour, ITweener
 {
 	public float duration = 1f;
-
-	public Style style;
-
-	public Method method;
 
 	public bool useCurve;
 
@@ -49,7 +45,7 @@ public abstract class Tweener : MonoBehaviour, ITweener
 	{
 		// Enabling a tween that has nothing left to play in its direction replays it from the
 		// begin state; a play asked for by SetBeginState or SetEndState keeps its direction.
-		if (!isPlayRequested && style == Style.Once && IsArrived)
+		if (!isPlayRequested && IsArrived)
 		{
 			factor = 0f;
 			isForward = true;
@@ -67,33 +63,10 @@ public abstract class Tweener : MonoBehaviour, ITweener
 		}
 
 		float step = duration > 0f ? delta / duration : 1f;
-		factor += isForward ? step : -step;
-
-		switch (style)
-		{
-			case Style.Loop:
-				factor -= Mathf.Floor(factor);
-				break;
-			case Style.PingPong:
-				if (factor > 1f)
-				{
-					factor = 2f - factor;
-					isForward = false;
-				}
-				else if (factor < 0f)
-				{
-					factor = -factor;
-					isForward = true;
-				}
-				break;
-			default:
-				factor = Mathf.Clamp01(factor);
-				break;
-		}
-
+		factor = Mathf.Clamp01(factor + (isForward ? step : -step));
 		Sample(Evaluate(factor));
 
-		if (style == Style.Once && IsArrived)
+		if (IsArrived)
 		{
 			enabled = false;
 			if (onFinished != null)
@@ -177,20 +150,6 @@ public abstract class Tweener : MonoBehaviour, ITweener
 
 	private float Evaluate(float value)
 	{
-		if (useCurve)
-		{
-			return animationCurve.Evaluate(value);
-		}
-		switch (method)
-		{
-			case Method.EaseIn:
-				return value * value;
-			case Method.EaseOut:
-				return value * (2f - value);
-			case Method.EaseInOut:
-				return value * value * (3f - 2f * value);
-			default:
-				return value;
-		}
+		return useCurve ? animationCurve.Evaluate(value) : value;
 	}
 }

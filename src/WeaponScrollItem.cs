@@ -41,10 +41,7 @@ public class WeaponScrollItem : MonoBehaviour
 	private float bounceDuration = 0.4f;
 
 	private Vector3 weaponStartPosition;
-	private Vector3 weaponStartAngles;
 	private bool isStartPositionSaved;
-	private bool isHidden;
-	private bool isHiddenLeft;
 	private float scale = 1;
 	private float bounceFactor = 1;
 	private Coroutine moveCoroutine;
@@ -66,7 +63,6 @@ public class WeaponScrollItem : MonoBehaviour
 			if (!isStartPositionSaved)
 			{
 				weaponStartPosition = weaponTransform.localPosition;
-				weaponStartAngles = weaponTransform.localEulerAngles;
 				isStartPositionSaved = true;
 			}
 			return weaponStartPosition;
@@ -75,20 +71,6 @@ public class WeaponScrollItem : MonoBehaviour
 	#endregion
 
 	#region MonoBehaviour
-	/// <summary>
-	/// Subscribed for the item's whole life: the menu may open while the item is inactive after
-	/// the round started.
-	/// </summary>
-	private void Start()
-	{
-		GUIScreen.OnShow += GUIScreen_OnShow;
-	}
-
-	private void OnDestroy()
-	{
-		GUIScreen.OnShow -= GUIScreen_OnShow;
-	}
-
 	private void OnEnable()
 	{
 		uiItem.OnClick += UIItem_OnClick;
@@ -112,12 +94,11 @@ public class WeaponScrollItem : MonoBehaviour
 	}
 
 	/// <summary>
-	/// The current item appears in place, in its menu pose; the others slide in from their side.
+	/// The current item appears in place; the others slide in from their side.
 	/// </summary>
 	public void Show(bool isLeft, bool isCurrent)
 	{
 		gameObject.SetActive(true);
-		isHidden = false;
 		if (isCurrent)
 		{
 			weaponTransform.localPosition = WeaponStartPosition;
@@ -126,7 +107,6 @@ public class WeaponScrollItem : MonoBehaviour
 		{
 			MoveWeapon(WeaponStartPosition + SideOffset(isLeft), WeaponStartPosition);
 		}
-		weaponTransform.localEulerAngles = weaponStartAngles;
 	}
 
 	/// <summary>
@@ -134,8 +114,6 @@ public class WeaponScrollItem : MonoBehaviour
 	/// </summary>
 	public void Hide(bool isLeft)
 	{
-		isHidden = true;
-		isHiddenLeft = isLeft;
 		MoveWeapon(weaponTransform.localPosition, WeaponStartPosition + SideOffset(isLeft));
 	}
 
@@ -231,18 +209,6 @@ public class WeaponScrollItem : MonoBehaviour
 		}
 		bounceFactor = 1;
 		ApplyScale();
-	}
-
-	/// <summary>
-	/// Back in the menu, the items that slid out come back from their side and the chosen one
-	/// returns to its place.
-	/// </summary>
-	private void GUIScreen_OnShow(GUIScreen screen)
-	{
-		if (screen.Type == ScreenType.Menu)
-		{
-			Show(isHiddenLeft, !isHidden);
-		}
 	}
 
 	private void UIItem_OnClick()

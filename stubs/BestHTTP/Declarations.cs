@@ -6,19 +6,6 @@ namespace BestHTTP
 	}
 }
 
-// Namespaces that the library's files use and that hold nothing the game needs.
-namespace BestHTTP.Connections
-{
-}
-
-namespace BestHTTP.Cookies
-{
-}
-
-namespace BestHTTP.SignalR.Call
-{
-}
-
 namespace BestHTTP.ServerSentEvents
 {
 	public class EventSource
@@ -78,13 +65,6 @@ namespace BestHTTP.SignalR.Transports
 {
 	public enum TransportStates
 	{
-		Initial,
-		Connecting,
-		Reconnecting,
-		Starting,
-		Started,
-		Closing,
-		Closed
 	}
 
 	public abstract class TransportBase

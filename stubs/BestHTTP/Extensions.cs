@@ -3,10 +3,10 @@ namespace BestHTTP.Extensions
 {
 	public static class Extensions
 	{
-		public static int ToInt32(this string str, int defaultValue = 0)
+		public static int ToInt32(this string str)
 		{
 			int result;
-			return int.TryParse(str, out result) ? result : defaultValue;
+			return int.TryParse(str, out result) ? result : 0;
 		}
 	}
 }

@@ -14,7 +14,7 @@ namespace BestHTTP
 		/// Scheme, host and port of the server that takes every request; without it requests fail
 		/// at once.
 		/// </summary>
-		public const string SERVER_URL_VARIABLE = "GAME_SERVER_URL";
+		private const string SERVER_URL_VARIABLE = "GAME_SERVER_URL";
 
 		private static readonly HttpClient client = new HttpClient();
 
@@ -31,10 +31,7 @@ namespace BestHTTP
 			HTTPRequest request;
 			while (finishedRequests.TryDequeue(out request))
 			{
-				if (request.Callback != null)
-				{
-					request.Callback(request, request.Response);
-				}
+				request.Callback(request, request.Response);
 			}
 		}
 		#endregion
@@ -46,12 +43,9 @@ namespace BestHTTP
 			{
 				updateDelegator = new GameObject("HTTP Update Delegator").AddComponent<HTTPUpdateDelegator>();
 			}
-			request.State = HTTPRequestStates.Processing;
 			string serverUrl = Environment.GetEnvironmentVariable(SERVER_URL_VARIABLE);
 			if (string.IsNullOrEmpty(serverUrl))
 			{
-				request.Exception = new InvalidOperationException(SERVER_URL_VARIABLE + " is not set");
-				request.State = HTTPRequestStates.Error;
 				finishedRequests.Enqueue(request);
 				return;
 			}
@@ -64,18 +58,11 @@ namespace BestHTTP
 		{
 			try
 			{
-				UriBuilder uri = new UriBuilder(request.Uri);
-				uri.Scheme = server.Scheme;
-				uri.Host = server.Host;
-				uri.Port = server.Port;
-				HttpRequestMessage message = new HttpRequestMessage(new HttpMethod(request.MethodType.ToString().ToUpperInvariant()), uri.Uri);
+				UriBuilder target = new UriBuilder(request.Uri) { Scheme = server.Scheme, Host = server.Host, Port = server.Port };
+				HttpRequestMessage message = new HttpRequestMessage(new HttpMethod(request.MethodType.ToString().ToUpperInvariant()), target.Uri);
 				if (request.RawData != null)
 				{
 					message.Content = new ByteArrayContent(request.RawData);
-				}
-				else if (request.Fields.Count > 0)
-				{
-					message.Content = new FormUrlEncodedContent(request.Fields);
 				}
 				foreach (KeyValuePair<string, string> header in request.Headers)
 				{
@@ -87,15 +74,12 @@ namespace BestHTTP
 				}
 				using (HttpResponseMessage answer = await client.SendAsync(message))
 				{
-					byte[] data = await answer.Content.ReadAsByteArrayAsync();
-					request.Response = new HTTPResponse((int)answer.StatusCode, answer.ReasonPhrase, data);
-					request.State = HTTPRequestStates.Finished;
+					request.Response = new HTTPResponse(answer.IsSuccessStatusCode, await answer.Content.ReadAsStringAsync());
 				}
 			}
-			catch (Exception e)
+			catch (Exception)
 			{
-				request.Exception = e;
-				request.State = HTTPRequestStates.Error;
+				// The callback gets the failed request without a response.
 			}
 			finishedRequests.Enqueue(request);
 		}

@@ -1,40 +1,19 @@
 // Stand-in for BestHTTP: the answer to a request.
-using System.Text;
-
 namespace BestHTTP
 {
 	public sealed class HTTPResponse
 	{
-		private string dataAsText;
-
-		internal HTTPResponse(int statusCode, string message, byte[] data)
+		internal HTTPResponse(bool isSuccess, string dataAsText)
 		{
-			StatusCode = statusCode;
-			Message = message;
-			Data = data;
+			IsSuccess = isSuccess;
+			DataAsText = dataAsText;
 		}
 
-		public int StatusCode { get; private set; }
+		/// <summary>
+		/// True for a status code from 200 to 299.
+		/// </summary>
+		public bool IsSuccess { get; private set; }
 
-		public string Message { get; private set; }
-
-		public byte[] Data { get; private set; }
-
-		public bool IsSuccess
-		{
-			get { return StatusCode >= 200 && StatusCode < 300; }
-		}
-
-		public string DataAsText
-		{
-			get
-			{
-				if (dataAsText == null)
-				{
-					dataAsText = Encoding.UTF8.GetString(Data);
-				}
-				return dataAsText;
-			}
-		}
+		public string DataAsText { get; private set; }
 	}
 }

@@ -27,8 +27,6 @@ public class LeaderboardServer : IDisposable
 	/// </summary>
 	private readonly Dictionary<string, List<JObject>> boards = new Dictionary<string, List<JObject>>();
 
-	private Thread thread;
-
 	public LeaderboardServer(int port = 0)
 	{
 		if (port == 0)
@@ -47,8 +45,7 @@ public class LeaderboardServer : IDisposable
 	public void Start()
 	{
 		listener.Start();
-		thread = new Thread(Serve) { IsBackground = true };
-		thread.Start();
+		new Thread(Serve) { IsBackground = true }.Start();
 	}
 
 	public void Dispose()

@@ -17,8 +17,6 @@ public static class LLNotificationManager
 	public class LocalNotification
 	{
 		public string Key;
-		public string Id;
-		public string Title;
 		public string Body;
 		public DateTime FireDate;
 	}
@@ -32,8 +30,6 @@ public static class LLNotificationManager
 	{
 		LocalNotification notification = new LocalNotification();
 		notification.Key = key;
-		notification.Id = id;
-		notification.Title = title;
 		notification.Body = body;
 		notification.FireDate = fireDate;
 		Scheduled.Add(notification);

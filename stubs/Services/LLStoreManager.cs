@@ -10,7 +10,7 @@ public static class LLStoreManager
     /// </summary>
     public static bool AnswerPaid;
 
-    private static Dictionary<string, SubscriptionResult> purchases = new Dictionary<string, SubscriptionResult>();
+    private static readonly Dictionary<string, SubscriptionResult> purchases = new Dictionary<string, SubscriptionResult>();
 
     /// <summary>
     /// Localized prices, such as "0.99$", built from the items' own prices.

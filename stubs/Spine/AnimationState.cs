@@ -1,4 +1,4 @@
-// Stand-in for Spine runtime: the skeleton tint and the animation state, which records the animations set on each track and advances their time.
+// Stand-in for Spine runtime: the skeleton tint and the animation state, which queues the animations set on each track and advances their time.
 using System.Collections.Generic;
 
 namespace Spine
@@ -16,12 +16,6 @@ namespace Spine
 
 	public class TrackEntry
 	{
-		public int TrackIndex;
-
-		public string AnimationName;
-
-		public bool Loop;
-
 		/// <summary>
 		/// For a queued entry: the time from the start of the previous entry until this one starts.
 		/// </summary>
@@ -29,22 +23,17 @@ namespace Spine
 
 		public float TrackTime;
 
-		/// <summary>
-		/// The animation's length; without skeleton data every animation lasts one second.
-		/// </summary>
-		public float AnimationEnd = 1f;
-
 		public TrackEntry Next;
 	}
 
 	public class AnimationState
 	{
-		private readonly List<TrackEntry> tracks = new List<TrackEntry>();
-
 		/// <summary>
-		/// Every entry set or added, in call order.
+		/// Without skeleton data every animation lasts one second.
 		/// </summary>
-		public readonly List<TrackEntry> History = new List<TrackEntry>();
+		private const float ANIMATION_LENGTH = 1f;
+
+		private readonly List<TrackEntry> tracks = new List<TrackEntry>();
 
 		#region Public
 		public TrackEntry GetCurrent(int trackIndex)
@@ -52,36 +41,33 @@ namespace Spine
 			return trackIndex < tracks.Count ? tracks[trackIndex] : null;
 		}
 
-		public TrackEntry SetAnimation(int trackIndex, string animationName, bool loop)
+		public void SetAnimation(int trackIndex, string animationName, bool loop)
 		{
-			TrackEntry entry = NewEntry(trackIndex, animationName, loop);
 			while (tracks.Count <= trackIndex)
 			{
 				tracks.Add(null);
 			}
-			tracks[trackIndex] = entry;
-			return entry;
+			tracks[trackIndex] = new TrackEntry();
 		}
 
 		/// <summary>
 		/// Queues the animation after the last one on the track; a delay of 0 or less counts from
 		/// the end of the previous animation.
 		/// </summary>
-		public TrackEntry AddAnimation(int trackIndex, string animationName, bool loop, float delay)
+		public void AddAnimation(int trackIndex, string animationName, bool loop, float delay)
 		{
 			TrackEntry last = GetCurrent(trackIndex);
 			if (last == null)
 			{
-				return SetAnimation(trackIndex, animationName, loop);
+				SetAnimation(trackIndex, animationName, loop);
+				return;
 			}
 			while (last.Next != null)
 			{
 				last = last.Next;
 			}
-			TrackEntry entry = NewEntry(trackIndex, animationName, loop);
-			entry.Delay = delay <= 0f ? last.AnimationEnd + delay : delay;
-			last.Next = entry;
-			return entry;
+			last.Next = new TrackEntry();
+			last.Next.Delay = delay <= 0f ? ANIMATION_LENGTH + delay : delay;
 		}
 
 		public void Update(float delta)
@@ -100,18 +86,6 @@ namespace Spine
 					tracks[i] = current.Next;
 				}
 			}
-		}
-		#endregion
-
-		#region Private
-		private TrackEntry NewEntry(int trackIndex, string animationName, bool loop)
-		{
-			TrackEntry entry = new TrackEntry();
-			entry.TrackIndex = trackIndex;
-			entry.AnimationName = animationName;
-			entry.Loop = loop;
-			History.Add(entry);
-			return entry;
 		}
 		#endregion
 	}

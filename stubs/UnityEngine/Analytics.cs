@@ -5,23 +5,17 @@ using System.Linq;
 
 namespace UnityEngine.Analytics
 {
-	public enum AnalyticsResult
-	{
-		Ok = 0
-	}
-
 	public static class Analytics
 	{
-		public static AnalyticsResult CustomEvent(string customEventName)
+		public static void CustomEvent(string customEventName)
 		{
-			return CustomEvent(customEventName, null);
+			CustomEvent(customEventName, null);
 		}
 
-		public static AnalyticsResult CustomEvent(string customEventName, IDictionary<string, object> eventData)
+		public static void CustomEvent(string customEventName, IDictionary<string, object> eventData)
 		{
 			string parameters = eventData == null ? string.Empty : string.Join(", ", eventData.Select(pair => pair.Key + "=" + pair.Value));
 			Console.Error.WriteLine("analytics: " + customEventName + " {" + parameters + "}");
-			return AnalyticsResult.Ok;
 		}
 	}
 }

@@ -5,9 +5,8 @@ namespace UnityEngine
 {
 	public enum NetworkReachability
 	{
-		NotReachable = 0,
-		ReachableViaCarrierDataNetwork = 1,
-		ReachableViaLocalAreaNetwork = 2
+		NotReachable,
+		ReachableViaLocalAreaNetwork
 	}
 
 	public static class Application
@@ -25,14 +24,6 @@ namespace UnityEngine
 			get
 			{
 				return "1.0";
-			}
-		}
-
-		public static bool isEditor
-		{
-			get
-			{
-				return false;
 			}
 		}
 
@@ -114,36 +105,25 @@ namespace UnityEngine
 		}
 	}
 
-	public class AndroidJavaObject : IDisposable
+	public class AndroidJavaObject
 	{
-		private readonly string className;
-
-		public AndroidJavaObject(string className, params object[] args)
-		{
-			this.className = className;
-		}
-
 		public T GetStatic<T>(string fieldName)
 		{
-			return (T)(object)new AndroidJavaObject(className + "." + fieldName);
+			return (T)(object)new AndroidJavaObject();
 		}
 
-		public void Call(string methodName, params object[] args)
+		public void Call(string methodName)
 		{
 			if (methodName == "exitGame")
 			{
 				Application.Quit();
 			}
 		}
-
-		public void Dispose()
-		{
-		}
 	}
 
 	public class AndroidJavaClass : AndroidJavaObject
 	{
-		public AndroidJavaClass(string className) : base(className)
+		public AndroidJavaClass(string className)
 		{
 		}
 	}

@@ -8,18 +8,14 @@ namespace UnityEngine
 	{
 	}
 
-	public abstract class PropertyAttribute : Attribute
-	{
-	}
-
-	public sealed class HeaderAttribute : PropertyAttribute
+	public sealed class HeaderAttribute : Attribute
 	{
 		public HeaderAttribute(string header)
 		{
 		}
 	}
 
-	public sealed class SortingLayerAttribute : PropertyAttribute
+	public sealed class SortingLayerAttribute : Attribute
 	{
 		public SortingLayerAttribute(string label)
 		{
@@ -30,8 +26,6 @@ namespace UnityEngine
 	public sealed class RequireComponent : Attribute
 	{
 		public Type m_Type0;
-		public Type m_Type1;
-		public Type m_Type2;
 
 		public RequireComponent(Type requiredComponent)
 		{
@@ -43,9 +37,5 @@ namespace UnityEngine
 	public sealed class CreateAssetMenuAttribute : Attribute
 	{
 		public string fileName { get; set; }
-
-		public string menuName { get; set; }
-
-		public int order { get; set; }
 	}
 }

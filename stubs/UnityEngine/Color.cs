@@ -19,10 +19,6 @@ namespace UnityEngine
 			this.a = a;
 		}
 
-		public Color(float r, float g, float b) : this(r, g, b, 1f)
-		{
-		}
-
 		#region Constants
 
 		public static Color white { get { return new Color(1f, 1f, 1f, 1f); } }
@@ -75,11 +71,6 @@ namespace UnityEngine
 		public override int GetHashCode()
 		{
 			return HashCode.Combine(r, g, b, a);
-		}
-
-		public override string ToString()
-		{
-			return string.Format(System.Globalization.CultureInfo.InvariantCulture, "RGBA({0:F3}, {1:F3}, {2:F3}, {3:F3})", r, g, b, a);
 		}
 	}
 }

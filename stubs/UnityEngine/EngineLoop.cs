@@ -26,17 +26,6 @@ namespace UnityEngine
 
 		public static bool QuitRequested { get; internal set; }
 
-		/// <summary>
-		/// Root objects of the scene in hierarchy order.
-		/// </summary>
-		public static IEnumerable<GameObject> SceneObjects
-		{
-			get
-			{
-				return roots.ToArray();
-			}
-		}
-
 		#region Frame
 
 		public static void Step()

@@ -120,12 +120,9 @@ namespace UnityEngine
 		{
 			foreach (RequireComponent requirement in componentType.GetCustomAttributes(typeof(RequireComponent), true))
 			{
-				foreach (Type required in new[] { requirement.m_Type0, requirement.m_Type1, requirement.m_Type2 })
+				if (GetComponent(requirement.m_Type0) == null)
 				{
-					if (required != null && GetComponent(required) == null)
-					{
-						AddComponent(required);
-					}
+					AddComponent(requirement.m_Type0);
 				}
 			}
 			Component component = (Component)Activator.CreateInstance(componentType, true);
@@ -275,16 +272,6 @@ namespace UnityEngine
 		public T GetComponent<T>()
 		{
 			return owner.GetComponent<T>();
-		}
-
-		public Component GetComponent(Type type)
-		{
-			return owner.GetComponent(type);
-		}
-
-		public T[] GetComponents<T>()
-		{
-			return owner.GetComponents<T>();
 		}
 
 		public T GetComponentInChildren<T>(bool includeInactive = false)

@@ -56,25 +56,13 @@ namespace UnityEngine
 		}
 
 		/// <summary>
-		/// Copies the fields Unity serializes (public or [SerializeField], not [NonSerialized]); the engine's
-		/// own component types keep all their state. Delegates and readonly fields stay as constructed.
+		/// Copies the fields Unity serializes; the engine's own types keep all their state.
 		/// </summary>
 		private static void CopyFields(object source, object target, Dictionary<Object, Object> map)
 		{
-			Assembly engine = typeof(Object).Assembly;
-			for (Type type = source.GetType(); type != null && type != typeof(MonoBehaviour) && type != typeof(Behaviour) && type != typeof(Component) && type != typeof(object) && type != typeof(ValueType); type = type.BaseType)
+			foreach (FieldInfo field in JsonUtility.SerializedFields(source.GetType(), true))
 			{
-				foreach (FieldInfo field in type.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
-				{
-					if (field.IsInitOnly || field.IsDefined(typeof(NonSerializedAttribute), false) || typeof(Delegate).IsAssignableFrom(field.FieldType))
-					{
-						continue;
-					}
-					if (field.IsPublic || field.IsDefined(typeof(SerializeField), false) || type.Assembly == engine)
-					{
-						field.SetValue(target, CopyValue(field.GetValue(source), field.GetValue(target), map));
-					}
-				}
+				field.SetValue(target, CopyValue(field.GetValue(source), field.GetValue(target), map));
 			}
 		}
 

@@ -6,8 +6,7 @@ namespace UnityEngine
 {
 	public enum KeyCode
 	{
-		None = 0,
-		Escape = 27
+		Escape
 	}
 
 	public static class Input

@@ -18,13 +18,18 @@ namespace UnityEngine
 			}
 		}
 
-		internal static IEnumerable<FieldInfo> SerializedFields(Type type)
+		/// <summary>
+		/// The fields Unity serializes: public or [SerializeField], and neither [NonSerialized], readonly
+		/// nor a delegate; with engineState, the private ones of the engine's own types too.
+		/// </summary>
+		internal static IEnumerable<FieldInfo> SerializedFields(Type type, bool engineState = false)
 		{
-			for (Type current = type; current != null && current != typeof(MonoBehaviour) && current != typeof(object) && current != typeof(ValueType); current = current.BaseType)
+			for (Type current = type; current != typeof(MonoBehaviour) && current != typeof(Behaviour) && current != typeof(Component) && current != typeof(object) && current != typeof(ValueType); current = current.BaseType)
 			{
+				bool engineType = engineState && current.Assembly == typeof(Object).Assembly;
 				foreach (FieldInfo field in current.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
 				{
-					if (!field.IsInitOnly && !field.IsDefined(typeof(NonSerializedAttribute), false) && !typeof(Delegate).IsAssignableFrom(field.FieldType) && (field.IsPublic || field.IsDefined(typeof(SerializeField), false)))
+					if (!field.IsInitOnly && !field.IsDefined(typeof(NonSerializedAttribute), false) && !typeof(Delegate).IsAssignableFrom(field.FieldType) && (engineType || field.IsPublic || field.IsDefined(typeof(SerializeField), false)))
 					{
 						yield return field;
 					}

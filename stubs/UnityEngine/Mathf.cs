@@ -10,14 +10,12 @@ namespace UnityEngine
 		public const float Rad2Deg = 180f / PI;
 
 		public static float Abs(float f) { return Math.Abs(f); }
-		public static int Abs(int value) { return Math.Abs(value); }
 		public static float Cos(float f) { return (float)Math.Cos(f); }
 		public static float Sin(float f) { return (float)Math.Sin(f); }
 		public static float Min(float a, float b) { return a < b ? a : b; }
 		public static int Min(int a, int b) { return a < b ? a : b; }
 		public static float Max(float a, float b) { return a > b ? a : b; }
 		public static int Max(int a, int b) { return a > b ? a : b; }
-		public static float Floor(float f) { return (float)Math.Floor(f); }
 		public static int FloorToInt(float f) { return (int)Math.Floor(f); }
 
 		public static float Clamp(float value, float min, float max)
@@ -61,15 +59,7 @@ namespace UnityEngine
 
 	public static class Random
 	{
-		private static System.Random generator = new System.Random();
-
-		public static float value
-		{
-			get
-			{
-				return (float)generator.NextDouble();
-			}
-		}
+		private static readonly System.Random generator = new System.Random();
 
 		public static int Range(int min, int max)
 		{

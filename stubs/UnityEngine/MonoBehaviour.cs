@@ -27,7 +27,7 @@ namespace UnityEngine
 				{
 					foreach (MethodInfo candidate in current.GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
 					{
-						if (candidate.Name == message && candidate.GetParameters().Length <= maxParameters && !candidate.ContainsGenericParameters)
+						if (candidate.Name == message && candidate.GetParameters().Length <= maxParameters)
 						{
 							method = candidate;
 							break;

@@ -8,7 +8,7 @@ namespace UnityEngine
 	{
 		private static int nextInstanceId = 1;
 
-		private int instanceId = nextInstanceId++;
+		private readonly int instanceId = nextInstanceId++;
 		private string objectName = string.Empty;
 		internal bool isDestroyed;
 
@@ -87,18 +87,7 @@ namespace UnityEngine
 
 		private static Object CloneObject(Object original, Transform parent)
 		{
-			if (IsNull(original))
-			{
-				throw new ArgumentException("The Object you want to instantiate is null.");
-			}
-			GameObject sourceObject = original is GameObject ? (GameObject)original : original is Component ? ((Component)original).gameObject : null;
-			if (ReferenceEquals(sourceObject, null))
-			{
-				Object copy = (Object)original.MemberwiseClone();
-				copy.instanceId = nextInstanceId++;
-				copy.name = original.name + "(Clone)";
-				return copy;
-			}
+			GameObject sourceObject = original as GameObject ?? ((Component)original).gameObject;
 			Dictionary<Object, Object> map = HierarchyCloner.Clone(sourceObject);
 			GameObject clone = (GameObject)map[sourceObject];
 			clone.name = sourceObject.name + "(Clone)";

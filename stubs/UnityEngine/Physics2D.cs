@@ -62,8 +62,8 @@ namespace UnityEngine
 			foreach ((Collider2D first, Collider2D second) in entered)
 			{
 				bool trigger = first.isTrigger || second.isTrigger;
-				SendContact(first, trigger ? "OnTriggerEnter2D" : "OnCollisionEnter2D", trigger ? (object)second : new Collision2D(second));
-				SendContact(second, trigger ? "OnTriggerEnter2D" : "OnCollisionEnter2D", trigger ? (object)first : new Collision2D(first));
+				SendContact(first, trigger ? "OnTriggerEnter2D" : "OnCollisionEnter2D", trigger ? (object)second : new Collision2D());
+				SendContact(second, trigger ? "OnTriggerEnter2D" : "OnCollisionEnter2D", trigger ? (object)first : new Collision2D());
 			}
 		}
 
@@ -115,8 +115,6 @@ namespace UnityEngine
 			set { m_GravityScale = value; }
 		}
 
-		public float mass { get; set; } = 1f;
-
 		public bool simulated { get; set; } = true;
 
 		public Vector2 centerOfMass { get; set; }
@@ -147,7 +145,7 @@ namespace UnityEngine
 
 		internal void Integrate(float step)
 		{
-			velocity += pendingImpulse / mass + (Physics2D.gravity * gravityScale + pendingForce / mass) * step;
+			velocity += pendingImpulse + (Physics2D.gravity * gravityScale + pendingForce) * step;
 			pendingImpulse = Vector2.zero;
 			pendingForce = Vector2.zero;
 			position += velocity * step;
@@ -155,17 +153,14 @@ namespace UnityEngine
 		}
 	}
 
-	public class Collider2D : Behaviour
+	public abstract class Collider2D : Behaviour
 	{
 		[SerializeField] private bool m_IsTrigger;
 
 		public bool isTrigger
 		{
 			get { return m_IsTrigger; }
-			set { m_IsTrigger = value; }
 		}
-
-		public Vector2 offset { get; set; }
 
 		public Rigidbody2D attachedRigidbody
 		{
@@ -175,11 +170,7 @@ namespace UnityEngine
 			}
 		}
 
-		internal virtual Rect WorldBounds()
-		{
-			Vector3 center = transform.position;
-			return new Rect(center.x, center.y, 0f, 0f);
-		}
+		internal abstract Rect WorldBounds();
 	}
 
 	public sealed class BoxCollider2D : Collider2D
@@ -200,7 +191,7 @@ namespace UnityEngine
 			float maxY = float.MinValue;
 			for (int corner = 0; corner < 4; corner++)
 			{
-				Vector2 local = offset + new Vector2((corner % 2 == 0 ? -0.5f : 0.5f) * size.x, (corner < 2 ? -0.5f : 0.5f) * size.y);
+				Vector2 local = new Vector2((corner % 2 == 0 ? -0.5f : 0.5f) * size.x, (corner < 2 ? -0.5f : 0.5f) * size.y);
 				Vector3 world = transform.TransformPoint(local);
 				minX = Math.Min(minX, world.x);
 				minY = Math.Min(minY, world.y);
@@ -213,29 +204,6 @@ namespace UnityEngine
 
 	public class Collision2D
 	{
-		private readonly Collider2D otherCollider;
-
-		internal Collision2D(Collider2D other)
-		{
-			otherCollider = other;
-		}
-
-		public Collider2D collider
-		{
-			get
-			{
-				return otherCollider;
-			}
-		}
-
-		public GameObject gameObject
-		{
-			get
-			{
-				return otherCollider.gameObject;
-			}
-		}
-
 	}
 
 	public class Collider : Component

@@ -11,7 +11,6 @@ namespace UnityEngine
 		private class Store
 		{
 			public Dictionary<string, int> ints { get; set; } = new Dictionary<string, int>();
-			public Dictionary<string, float> floats { get; set; } = new Dictionary<string, float>();
 			public Dictionary<string, string> strings { get; set; } = new Dictionary<string, string>();
 		}
 
@@ -44,12 +43,6 @@ namespace UnityEngine
 			return Loaded.ints.TryGetValue(key, out value) ? value : defaultValue;
 		}
 
-		public static float GetFloat(string key, float defaultValue = 0f)
-		{
-			float value;
-			return Loaded.floats.TryGetValue(key, out value) ? value : defaultValue;
-		}
-
 		public static string GetString(string key, string defaultValue = "")
 		{
 			string value;
@@ -58,37 +51,14 @@ namespace UnityEngine
 
 		public static void SetInt(string key, int value)
 		{
-			DeleteKey(key);
+			Loaded.strings.Remove(key);
 			Loaded.ints[key] = value;
-		}
-
-		public static void SetFloat(string key, float value)
-		{
-			DeleteKey(key);
-			Loaded.floats[key] = value;
 		}
 
 		public static void SetString(string key, string value)
 		{
-			DeleteKey(key);
-			Loaded.strings[key] = value;
-		}
-
-		public static bool HasKey(string key)
-		{
-			return Loaded.ints.ContainsKey(key) || Loaded.floats.ContainsKey(key) || Loaded.strings.ContainsKey(key);
-		}
-
-		public static void DeleteKey(string key)
-		{
 			Loaded.ints.Remove(key);
-			Loaded.floats.Remove(key);
-			Loaded.strings.Remove(key);
-		}
-
-		public static void DeleteAll()
-		{
-			store = new Store();
+			Loaded.strings[key] = value;
 		}
 
 		public static void Save()

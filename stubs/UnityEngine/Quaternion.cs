@@ -65,10 +65,6 @@ namespace UnityEngine
 				}
 				return new Vector3(Wrap(angleX), Wrap(angleY), Wrap(angleZ));
 			}
-			set
-			{
-				this = Euler(value);
-			}
 		}
 
 		private static float Wrap(double radians)
@@ -97,11 +93,6 @@ namespace UnityEngine
 			Vector3 axis = new Vector3(rotation.x, rotation.y, rotation.z);
 			Vector3 t = 2f * Vector3.Cross(axis, point);
 			return point + rotation.w * t + Vector3.Cross(axis, t);
-		}
-
-		public override string ToString()
-		{
-			return string.Format(System.Globalization.CultureInfo.InvariantCulture, "({0:F1}, {1:F1}, {2:F1}, {3:F1})", x, y, z, w);
 		}
 	}
 }

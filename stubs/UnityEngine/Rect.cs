@@ -41,6 +41,5 @@ namespace UnityEngine
 		{
 			return other.xMax > xMin && other.xMin < xMax && other.yMax > yMin && other.yMin < yMax;
 		}
-
 	}
 }

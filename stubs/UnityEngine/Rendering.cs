@@ -1,13 +1,10 @@
 // Stand-in for the Unity engine: cameras, renderers, meshes, materials and textures, holding their values and drawing nothing.
 using System;
-using System.Collections.Generic;
 
 namespace UnityEngine
 {
 	public class Camera : Behaviour
 	{
-		public float orthographicSize { get; set; } = 5f;
-
 		public static Camera main
 		{
 			get
@@ -23,12 +20,13 @@ namespace UnityEngine
 			}
 		}
 
+		/// <summary>
+		/// One world unit is one screen pixel, as under the 2D Toolkit camera, with the camera at the screen's centre.
+		/// </summary>
 		public Vector3 WorldToScreenPoint(Vector3 position)
 		{
 			Vector3 local = transform.InverseTransformPoint(position);
-			float halfHeight = orthographicSize;
-			float halfWidth = halfHeight * Screen.width / Screen.height;
-			return new Vector3((local.x / halfWidth + 1f) * 0.5f * Screen.width, (local.y / halfHeight + 1f) * 0.5f * Screen.height, local.z);
+			return new Vector3(local.x + Screen.width * 0.5f, local.y + Screen.height * 0.5f, local.z);
 		}
 
 		public void Render()
@@ -38,8 +36,6 @@ namespace UnityEngine
 
 	public class Renderer : Component
 	{
-		public bool enabled { get; set; } = true;
-
 		public Material material { get; set; }
 
 		public int sortingLayerID { get; set; }
@@ -122,9 +118,9 @@ namespace UnityEngine
 
 	public class Texture : Object
 	{
-		public virtual int width { get; set; }
+		public int width { get; set; }
 
-		public virtual int height { get; set; }
+		public int height { get; set; }
 	}
 
 	public class Texture2D : Texture
@@ -155,26 +151,16 @@ namespace UnityEngine
 		public float value;
 		public float inTangent;
 		public float outTangent;
-
 	}
 
 	[Serializable]
 	public class AnimationCurve
 	{
-		public Keyframe[] keys;
-
-		public AnimationCurve() : this(new Keyframe[0])
-		{
-		}
-
-		public AnimationCurve(params Keyframe[] keys)
-		{
-			this.keys = keys;
-		}
+		public Keyframe[] keys = new Keyframe[0];
 
 		public float Evaluate(float time)
 		{
-			if (keys == null || keys.Length == 0)
+			if (keys.Length == 0)
 			{
 				return 0f;
 			}

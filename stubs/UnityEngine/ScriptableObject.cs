@@ -16,9 +16,6 @@ namespace UnityEngine.SocialPlatforms
 {
 	public enum TimeScope
 	{
-		Today = 0,
-		Week = 1,
-		AllTime = 2
 	}
 }
 

@@ -56,11 +56,6 @@ namespace UnityEngine
 			return children.ToArray().GetEnumerator();
 		}
 
-		public void SetParent(Transform newParent)
-		{
-			SetParent(newParent, true);
-		}
-
 		public void SetParent(Transform newParent, bool worldPositionStays)
 		{
 			if (ReferenceEquals(newParent, parentValue))
@@ -100,29 +95,6 @@ namespace UnityEngine
 			{
 				parentValue.children.Remove(this);
 			}
-		}
-
-		public Transform Find(string path)
-		{
-			Transform current = this;
-			foreach (string part in path.Split('/'))
-			{
-				Transform next = null;
-				foreach (Transform child in current.children)
-				{
-					if (child.name == part)
-					{
-						next = child;
-						break;
-					}
-				}
-				if (next == null)
-				{
-					return null;
-				}
-				current = next;
-			}
-			return current;
 		}
 
 		#endregion

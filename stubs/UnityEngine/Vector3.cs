@@ -4,7 +4,7 @@ using System;
 namespace UnityEngine
 {
 	[Serializable]
-	public struct Vector3 : IEquatable<Vector3>
+	public struct Vector3
 	{
 		public float x;
 		public float y;
@@ -93,24 +93,14 @@ namespace UnityEngine
 
 		#endregion
 
-		public bool Equals(Vector3 other)
-		{
-			return x.Equals(other.x) && y.Equals(other.y) && z.Equals(other.z);
-		}
-
 		public override bool Equals(object other)
 		{
-			return other is Vector3 && Equals((Vector3)other);
+			return other is Vector3 && this == (Vector3)other;
 		}
 
 		public override int GetHashCode()
 		{
 			return HashCode.Combine(x, y, z);
-		}
-
-		public override string ToString()
-		{
-			return string.Format(System.Globalization.CultureInfo.InvariantCulture, "({0:F1}, {1:F1}, {2:F1})", x, y, z);
 		}
 	}
 }

@@ -20,14 +20,6 @@ namespace UnityEngine
 
 		public string error { get; private set; }
 
-		public bool isDone
-		{
-			get
-			{
-				return request.IsCompleted;
-			}
-		}
-
 		private async Task Fetch(string address)
 		{
 			string server = Environment.GetEnvironmentVariable("GAME_SERVER_URL");

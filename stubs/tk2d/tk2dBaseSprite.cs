@@ -7,14 +7,7 @@ public abstract class tk2dBaseSprite : MonoBehaviour
 	public enum Anchor
 	{
 		LowerLeft,
-		LowerCenter,
-		LowerRight,
-		MiddleLeft,
-		MiddleCenter,
-		MiddleRight,
-		UpperLeft,
-		UpperCenter,
-		UpperRight
+		MiddleCenter
 	}
 
 	[SerializeField]
@@ -53,11 +46,6 @@ public abstract class tk2dBaseSprite : MonoBehaviour
 			}
 			return cachedRenderer;
 		}
-	}
-
-	public tk2dSpriteCollectionData Collection
-	{
-		get { return collection; }
 	}
 
 	public string CurrentSpriteName

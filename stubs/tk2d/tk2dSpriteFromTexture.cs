@@ -6,13 +6,12 @@ public class tk2dSpriteCollectionSize
 {
 	public enum Type
 	{
-		Explicit,
 		PixelsPerMeter
 	}
 
 	public Type type;
 
-	public float pixelsPerMeter = 100f;
+	public float pixelsPerMeter;
 }
 
 public class tk2dSpriteFromTexture : MonoBehaviour
@@ -21,7 +20,7 @@ public class tk2dSpriteFromTexture : MonoBehaviour
 
 	public tk2dSpriteCollectionSize spriteCollectionSize = new tk2dSpriteCollectionSize();
 
-	public tk2dBaseSprite.Anchor anchor = tk2dBaseSprite.Anchor.MiddleCenter;
+	public tk2dBaseSprite.Anchor anchor;
 
 	private tk2dBaseSprite sprite;
 

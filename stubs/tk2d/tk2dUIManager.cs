@@ -12,14 +12,9 @@ public class tk2dUIManager : MonoBehaviour
 	{
 		get
 		{
-			// Created on first use when the scene holds none.
 			if (instance == null)
 			{
 				instance = FindObjectOfType<tk2dUIManager>();
-				if (instance == null)
-				{
-					instance = new GameObject("tk2dUIManager").AddComponent<tk2dUIManager>();
-				}
 			}
 			return instance;
 		}

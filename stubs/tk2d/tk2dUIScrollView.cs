@@ -18,9 +18,6 @@ public class tk2dUIScrollView : MonoBehaviour
 
 	public float contentLength;
 
-	[SerializeField]
-	private float visibleAreaLength;
-
 	private bool isScrolling;
 
 	private float scrollTarget;
@@ -28,18 +25,11 @@ public class tk2dUIScrollView : MonoBehaviour
 	private float scrollSpeed;
 
 	#region Properties
-	public float VisibleAreaLength
-	{
-		get { return visibleAreaLength; }
-		set { visibleAreaLength = value; }
-	}
-
 	/// <summary>
 	/// The scroll position from 0 (start) to 1 (end of the content).
 	/// </summary>
 	public float Value
 	{
-		get { return ScrollRange > 0f ? Mathf.Clamp01(ContentOffset / ScrollRange) : 0f; }
 		set
 		{
 			isScrolling = false;
@@ -49,7 +39,7 @@ public class tk2dUIScrollView : MonoBehaviour
 
 	private float ScrollRange
 	{
-		get { return Mathf.Max(contentLength - visibleAreaLength, 0f); }
+		get { return Mathf.Max(contentLength, 0f); }
 	}
 
 	// Horizontal content moves left and vertical content moves up as the scroll advances.
@@ -64,7 +54,7 @@ public class tk2dUIScrollView : MonoBehaviour
 	{
 		if (isScrolling)
 		{
-			float offset = Mathf.Lerp(ContentOffset, scrollTarget, Mathf.Clamp01(scrollSpeed * Time.unscaledDeltaTime));
+			float offset = Mathf.Lerp(ContentOffset, scrollTarget, scrollSpeed * Time.unscaledDeltaTime);
 			if (Mathf.Abs(offset - scrollTarget) < 0.01f)
 			{
 				offset = scrollTarget;
