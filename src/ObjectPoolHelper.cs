@@ -4,7 +4,6 @@ using UnityEngine;
 /// <summary>
 /// Reuses instances of prefabs. Clone takes a returned instance of the prefab or makes a new one;
 /// ReturnToPool deactivates an instance, which stays where it is until the next Clone takes it.
-/// Components that implement IPoolCallback hear each step.
 /// </summary>
 public static class ObjectPoolHelper
 {
@@ -49,17 +48,9 @@ public static class ObjectPoolHelper
 		{
 			instance = Object.Instantiate(prefab, Root);
 			prefabByInstance[instance] = prefab;
-			foreach (IPoolCallback callback in instance.GetComponents<IPoolCallback>())
-			{
-				callback.OnCreateFromPool();
-			}
 		}
 
 		instance.SetActive(isActive);
-		foreach (IPoolCallback callback in instance.GetComponents<IPoolCallback>())
-		{
-			callback.OnPop();
-		}
 		return instance;
 	}
 
@@ -80,19 +71,8 @@ public static class ObjectPoolHelper
 			return;
 		}
 
-		IPoolCallback[] callbacks = instance.GetComponents<IPoolCallback>();
-		foreach (IPoolCallback callback in callbacks)
-		{
-			callback.OnReturnToPool();
-		}
-
 		instance.SetActive(false);
 		pools[prefab].Push(instance);
 		pooledInstances.Add(instance);
-
-		foreach (IPoolCallback callback in callbacks)
-		{
-			callback.OnPush();
-		}
 	}
 }
