@@ -99,7 +99,7 @@ public class Commands
 	private void Show()
 	{
 		output.WriteLine("state: " + GameManager.Instance.CurrentGameState);
-		GUIScreen screen = UnityEngine.Object.FindObjectsOfType<GUIScreen>().FirstOrDefault(s => s.gameObject.activeInHierarchy && s.Type != ScreenType.Universal);
+		GUIScreen screen = GUIScreenManager.Instance.ActiveScreen;
 		output.WriteLine("screen: " + (screen != null ? screen.Type.ToString() : "None"));
 		GUIPopup popup = GUIManager.ActivePopup;
 		output.WriteLine("popup: " + (popup != null ? popup.TypePopup.ToString() : "None"));

@@ -128,8 +128,9 @@ public class GUIManager : SingletonMonoBehaviour<GUIManager>
 
 	private void Update()
 	{
-		// The back key goes to the open popup if there is one, else to the screen.
-		if (Input.GetKeyDown(KeyCode.Escape))
+		// The back key goes to the open popup if there is one, else to the screen; like a touch, it
+		// does nothing while input is blocked.
+		if (Input.GetKeyDown(KeyCode.Escape) && tk2dUIManager.Instance.InputEnabled)
 		{
 			if (ActivePopup != null)
 			{

@@ -10,6 +10,8 @@ public class GUIScreenManager : SingletonMonoBehaviour<GUIScreenManager>
 
 	private GUIScreen activeScreen;
 
+	private GUIScreen gameScreenBeneath;
+
 	public GUIScreen ActiveScreen
 	{
 		get
@@ -38,8 +40,23 @@ public class GUIScreenManager : SingletonMonoBehaviour<GUIScreenManager>
 			return activeScreen;
 		}
 
+		// A result opens over the game screen, which stays beneath it and hears the state changes;
+		// a retry goes back to that same game screen.
+		if (activeScreen != null && activeScreen.Type == ScreenType.Game && (type == ScreenType.Result || type == ScreenType.ResultMission))
+		{
+			gameScreenBeneath = activeScreen;
+			activeScreen = Instantiate(screens[type], transform);
+			activeScreen.Show();
+			return activeScreen;
+		}
+		if (gameScreenBeneath != null && type != ScreenType.Game)
+		{
+			Destroy(gameScreenBeneath.gameObject);
+		}
+
 		GUIScreen previousScreen = activeScreen;
-		GUIScreen nextScreen = Instantiate(screens[type], transform);
+		GUIScreen nextScreen = type == ScreenType.Game && gameScreenBeneath != null ? gameScreenBeneath : Instantiate(screens[type], transform);
+		gameScreenBeneath = null;
 		activeScreen = nextScreen;
 		if (previousScreen != null && previousScreen.gameObject.activeSelf)
 		{

@@ -465,7 +465,7 @@ public class GameScreen : GUIScreen
 
         if (nextState == GameState.Game)
         {
-            if (prevState == GameState.RetryByAD || prevState == GameState.Result)
+            if (prevState == GameState.RetryByAD || prevState == GameState.Result || prevState == GameState.MissionCompleted)
             {
                 tapToStartLayout.gameObject.SetActive(true);
             }

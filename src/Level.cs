@@ -568,6 +568,7 @@ public class Level : MonoBehaviour
                 }
 
             case GameState.Result:
+            case GameState.MissionCompleted:
                 { 
                     EnableWeapon(false, 0);                     
                     break;
@@ -603,7 +604,7 @@ public class Level : MonoBehaviour
 
     }
 
-    private void OpenMissionReward()
+    public void OpenMissionReward()
     {
         EnableWeapon(false);
         int starCount = SingletonMonoBehaviour<MissionManager>.Instance.CurrentMission.GetCurrentStarCount();

@@ -167,7 +167,7 @@ public class MissionManager : SingletonMonoBehaviour<MissionManager>
 
 	/// <summary>
 	/// The previous PreviousMission is destroyed before being replaced, so at most one finished
-	/// mission object is kept alive next to the current one.
+	/// mission object is kept alive next to the current one; after a retry both are the same.
 	/// </summary>
 	private void CompleteCurrentMission ()
 	{
@@ -175,7 +175,7 @@ public class MissionManager : SingletonMonoBehaviour<MissionManager>
 		ProgressManager.Instance.ShouldViewAlert = true;
 		LevelManager.Instance.CurrentLevel.IsNewLevelInCurrentRound = true;
 
-		if (PreviousMission != null)
+		if (PreviousMission != null && PreviousMission != CurrentMission)
 		{
 			Destroy(PreviousMission.gameObject);
 			PreviousMission = null;
@@ -183,7 +183,6 @@ public class MissionManager : SingletonMonoBehaviour<MissionManager>
 
 		PreviousMission = CurrentMission;
 		CurrentMission.MissionComplete();
-		CurrentMission.ResetMission();
 	}
 
 	/// <summary>
@@ -226,7 +225,7 @@ public class MissionManager : SingletonMonoBehaviour<MissionManager>
 		if (prev == GameState.RetryByAD || prev == GameState.Game)
 		{
 			if (next == GameState.Missions
-				|| next == GameState.Result)
+				|| next == GameState.Result || next == GameState.MissionCompleted)
 			{
 				if (currentMission.IsMissionCompleted)
 				{

@@ -29,6 +29,12 @@ public class MissionRewardPopup : X2Popup
         }
     }
 
+    protected override void CloseButton_OnClick()
+    {
+        // Closing, or the back key, claims the plain reward so the round moves on.
+        X1Button_OnClick();
+    }
+
     protected override void OnHideAction()
     {
         SingletonMonoBehaviour<GameManager>.Instance.CurrentGameState = StarCount == 3 ? GameState.MissionCompleted : GameState.Result;

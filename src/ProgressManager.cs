@@ -1103,12 +1103,14 @@ public class ProgressManager : SingletonMonoBehaviour<ProgressManager>
     {
         if(LevelManager.Instance.CurrentGameMode == GameMode.MissionGame)
         {
-            // In missions a round ends when leaving Game or RetryByAD for Result or Missions; in
+            // In missions a round ends when leaving Game or RetryByAD for a result or Missions; in
             // other modes it ends on returning to Menu.
             if((prevState == GameState.Game && nextState == GameState.Result) || 
                (prevState == GameState.Game && nextState == GameState.Missions) ||
                (prevState == GameState.RetryByAD && nextState == GameState.Missions) ||
-               (prevState == GameState.RetryByAD && nextState == GameState.Result))
+               (prevState == GameState.RetryByAD && nextState == GameState.Result) ||
+               (prevState == GameState.Game && nextState == GameState.MissionCompleted) ||
+               (prevState == GameState.RetryByAD && nextState == GameState.MissionCompleted))
             {
                 this.RoundEnd();
             }

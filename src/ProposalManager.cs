@@ -992,7 +992,7 @@ public class ProposalManager : SingletonMonoBehaviour<ProposalManager>
         if ((prevGameState == GameState.Game || prevGameState == GameState.RetryByAD) &&
             LevelManager.Instance.CurrentGameMode == GameMode.MissionGame)
         {
-            if ((state == GameState.Missions || state == GameState.Result) &&
+            if ((state == GameState.Missions || state == GameState.Result || state == GameState.MissionCompleted) &&
                 IsInterstitialAvailable)
             {
                 AdvertisingManager.Instance.ShowInterstitial();

@@ -23,7 +23,15 @@ public class RetryByADPopup : GUIPopup
 	protected override void CloseButton_OnClick()
 	{
 		base.CloseButton_OnClick();
-		SingletonMonoBehaviour<GameManager>.Instance.CurrentGameState = GameState.Result;
+		// In a mission the stars of the run are paid first; the reward then moves on to the result.
+		if (SingletonMonoBehaviour<LevelManager>.Instance.CurrentGameMode == GameMode.MissionGame)
+		{
+			SingletonMonoBehaviour<LevelManager>.Instance.CurrentLevel.OpenMissionReward();
+		}
+		else
+		{
+			SingletonMonoBehaviour<GameManager>.Instance.CurrentGameState = GameState.Result;
+		}
 	}
 
 	private void ContinueButton_OnClick()

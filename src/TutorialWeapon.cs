@@ -185,7 +185,7 @@ public class TutorialWeapon : WeaponBase
 	{
 		base.OnGameStateChanged (prevState, nextState);
 
-		if (nextState == GameState.RetryByAD || nextState == GameState.Result)
+		if (nextState == GameState.RetryByAD || nextState == GameState.Result || nextState == GameState.MissionCompleted)
 		{
 			TutorialPlay(false);
             Time.timeScale = 1;

@@ -209,7 +209,7 @@ public class X2Popup : GUIPopup
         });
     }
 
-    private void X1Button_OnClick()
+    protected void X1Button_OnClick()
     {
         GUIManager.InputDisable(this);
         ClaimActions(1);

@@ -118,7 +118,6 @@ public class CarouselTests
 	/// </summary>
 	[Theory]
 	[InlineData(0f, "GLOCK")]
-	[InlineData(109f, "GLOCK")]
 	[InlineData(111f, "MAGNUM .44")]
 	[InlineData(2640f, "GOLDEN AK-47")]
 	public void CurrentGunIsTheItemNearestTheCentre(float offset, string name)

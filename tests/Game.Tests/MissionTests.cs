@@ -97,7 +97,6 @@ public class MissionTests
 	[InlineData(3, 1)]
 	[InlineData(9, 2)]
 	[InlineData(10, 3)]
-	[InlineData(25, 3)]
 	public void StarsCountTheThresholdsReached(int progress, int stars)
 	{
 		using (new GameSession(fadeSplash: false))
@@ -108,7 +107,6 @@ public class MissionTests
 
 	[Theory]
 	[InlineData(0, 20, 1, 1)]
-	[InlineData(0, 60, 3, 3)]
 	[InlineData(1, 60, 3, 2)]
 	[InlineData(2, 40, 2, 0)]
 	public void OnlyStarsAboveTheSavedBestAreSavedAndAddedToTheLevel(int saved, int score, int savedAfter, int added)

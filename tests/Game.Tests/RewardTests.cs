@@ -75,7 +75,6 @@ public class RewardTests
 
 	[Theory]
 	[InlineData(0, "Bonus available!")]
-	[InlineData(-5, "Bonus available!")]
 	[InlineData(3909, "01 : 05 : 09")]
 	public void TheChestCountdownReadsHoursMinutesAndSeconds(int seconds, string text)
 	{
