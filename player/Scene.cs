@@ -10,7 +10,8 @@ using UnityEngine;
 /// <summary>
 /// Builds the game's scene as Unity loads it: the objects and components that the data files
 /// under Data/ describe, their serialized values and references, a blank named child for every
-/// serialized reference left empty, and then wakes the whole scene at once.
+/// serialized reference the data leaves out (not one it sets to null), and then wakes the whole
+/// scene at once.
 /// </summary>
 public static class Scene
 {
@@ -19,6 +20,8 @@ public static class Scene
 	private static readonly List<KeyValuePair<Component, JObject>> pendingValues = new List<KeyValuePair<Component, JObject>>();
 
 	private static readonly List<GameObject> roots = new List<GameObject>();
+
+	private static readonly HashSet<Tuple<object, string>> setToNull = new HashSet<Tuple<object, string>>();
 
 	private static string DataFolder
 	{
@@ -33,6 +36,7 @@ public static class Scene
 		EngineLoop.Reset();
 		roots.Clear();
 		pendingValues.Clear();
+		setToNull.Clear();
 		List<GameObject> awake = new List<GameObject>();
 		foreach (string file in Directory.GetFiles(DataFolder, "*.json").OrderBy(f => f, StringComparer.Ordinal))
 		{
@@ -142,6 +146,10 @@ public static class Scene
 			Type type = field.FieldType;
 			if (IsReference(type) || IsReferenceCollection(type))
 			{
+				if (property.Value.Type == JTokenType.Null)
+				{
+					setToNull.Add(Tuple.Create(target, field.Name));
+				}
 				field.SetValue(target, Resolve(property.Value, type));
 			}
 			else if (property.Value is JObject)
@@ -237,7 +245,7 @@ public static class Scene
 			object value = field.GetValue(component);
 			if (IsReference(type))
 			{
-				if ((value as UnityEngine.Object) == null && depth < BLANK_CHILD_DEPTH)
+				if ((value as UnityEngine.Object) == null && depth < BLANK_CHILD_DEPTH && !setToNull.Contains(Tuple.Create((object)component, field.Name)))
 				{
 					field.SetValue(component, Blank(component, field.Name, type, depth));
 				}

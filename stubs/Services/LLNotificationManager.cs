@@ -1,6 +1,8 @@
-// Stand-in for the local notification plug-in: keeps the scheduled reminders in a list instead of handing them to the device.
+// Stand-in for the local notification plug-in: keeps the scheduled reminders in a list and a file instead of handing them to the device.
 using System;
 using System.Collections.Generic;
+using System.IO;
+using System.Text.Json;
 
 public static class LLNotificationSettings
 {
@@ -21,10 +23,44 @@ public static class LLNotificationManager
 		public DateTime FireDate;
 	}
 
+	private static readonly JsonSerializerOptions FileOptions = new JsonSerializerOptions { IncludeFields = true, WriteIndented = true };
+
+	private static readonly List<LocalNotification> scheduled = new List<LocalNotification>();
+
+	private static string loadedFrom;
+
+	/// <summary>
+	/// The phone keeps the reminders across starts; here they are kept in a file beside the prefs
+	/// file.
+	/// </summary>
+	private static string FilePath
+	{
+		get
+		{
+			string prefs = Environment.GetEnvironmentVariable("GAME_PREFS_FILE");
+			return (string.IsNullOrEmpty(prefs) ? "playerprefs.json" : prefs) + ".reminders.json";
+		}
+	}
+
 	/// <summary>
 	/// Every reminder scheduled and not cancelled, in scheduling order.
 	/// </summary>
-	public static readonly List<LocalNotification> Scheduled = new List<LocalNotification>();
+	public static List<LocalNotification> Scheduled
+	{
+		get
+		{
+			if (loadedFrom != FilePath)
+			{
+				loadedFrom = FilePath;
+				scheduled.Clear();
+				if (File.Exists(FilePath))
+				{
+					scheduled.AddRange(JsonSerializer.Deserialize<List<LocalNotification>>(File.ReadAllText(FilePath), FileOptions));
+				}
+			}
+			return scheduled;
+		}
+	}
 
 	public static void ScheduleLocalNotification(string key, string id, string iconFileName, string title, string body, DateTime fireDate)
 	{
@@ -33,10 +69,17 @@ public static class LLNotificationManager
 		notification.Body = body;
 		notification.FireDate = fireDate;
 		Scheduled.Add(notification);
+		Save();
 	}
 
 	public static void CancelAllLocalNotification(string key)
 	{
 		Scheduled.RemoveAll(notification => notification.Key == key);
+		Save();
+	}
+
+	private static void Save()
+	{
+		File.WriteAllText(FilePath, JsonSerializer.Serialize(scheduled, FileOptions));
 	}
 }

@@ -27,5 +27,16 @@ namespace UnityEngine
 		public delegate void UpdatedEventHandler();
 
 		public static event UpdatedEventHandler Updated;
+
+		/// <summary>
+		/// Unity raises Updated once the settings have loaded after the start.
+		/// </summary>
+		internal static void RaiseUpdated()
+		{
+			if (Updated != null)
+			{
+				Updated();
+			}
+		}
 	}
 }

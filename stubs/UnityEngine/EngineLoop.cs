@@ -23,6 +23,7 @@ namespace UnityEngine
 		private static double fixedAccumulator;
 		private static string queuedGUIPress;
 		internal static bool inEndOfFrame;
+		private static bool remoteSettingsLoaded;
 
 		public static bool QuitRequested { get; internal set; }
 
@@ -33,6 +34,11 @@ namespace UnityEngine
 			Time.BeginFrame(FrameStep);
 			Input.BeginFrame();
 			RunStarts();
+			if (!remoteSettingsLoaded)
+			{
+				remoteSettingsLoaded = true;
+				RemoteSettings.RaiseUpdated();
+			}
 			fixedAccumulator += FrameStep * Time.timeScale;
 			while (fixedAccumulator >= Time.fixedDeltaTime - 1e-6)
 			{
@@ -84,6 +90,7 @@ namespace UnityEngine
 			fixedAccumulator = 0;
 			queuedGUIPress = null;
 			QuitRequested = false;
+			remoteSettingsLoaded = false;
 			Time.Reset();
 			Input.Reset();
 			PlayerPrefs.Unload();

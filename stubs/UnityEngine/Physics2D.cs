@@ -208,7 +208,27 @@ namespace UnityEngine
 
 	public class Collider : Component
 	{
-		public bool enabled { get; set; } = true;
+		private static int enabledCount;
+
+		private bool enabledValue = true;
+
+		public bool enabled
+		{
+			get { return enabledValue; }
+			set
+			{
+				enabledValue = value;
+				if (value)
+				{
+					EnabledOrder = ++enabledCount;
+				}
+			}
+		}
+
+		/// <summary>
+		/// Stands for depth: a collider turned on later is in front of those turned on before.
+		/// </summary>
+		internal int EnabledOrder { get; private set; }
 	}
 
 	public sealed class BoxCollider : Collider

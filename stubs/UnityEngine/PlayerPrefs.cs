@@ -31,7 +31,9 @@ namespace UnityEngine
 			{
 				if (store == null)
 				{
-					store = File.Exists(FilePath) ? JsonSerializer.Deserialize<Store>(File.ReadAllText(FilePath)) : new Store();
+					// A missing or empty file is a new, empty store.
+					string text = File.Exists(FilePath) ? File.ReadAllText(FilePath) : string.Empty;
+					store = text.Trim().Length > 0 ? JsonSerializer.Deserialize<Store>(text) : new Store();
 				}
 				return store;
 			}

@@ -13,9 +13,9 @@ public class AchievementTests
 	[Fact]
 	public void ScreenShowsTheShotsOfTheRoundAndTheirPopup()
 	{
-		using (GameSession session = new GameSession())
+		using (GameSession session = new GameSession(GameSession.SavedProgress(3, 0)))
 		{
-			session.Run("tap centralButton", "wait 2", "down fireButton", "wait 0.2", "up fireButton", "wait 0.5", "down fireButton", "wait 0.2", "up fireButton", "wait 10", "tap closeButton", "wait 2", "tap backgroundButton", "wait 2");
+			session.Run("tap centralButton", "wait 2", "down fireButton", "wait 0.2", "up fireButton", "wait 0.5", "down fireButton", "wait 0.2", "up fireButton", "wait 20", "tap closeButton", "wait 2", "tap backgroundButton", "wait 2");
 
 			Assert.Contains("screen: Achivements", session.Run("tap achivementButton", "wait 2", "show"));
 			Assert.False(ProgressManager.Instance.ShouldViewAlertOnAchievementButton);
@@ -37,7 +37,7 @@ public class AchievementTests
 	[InlineData(150, 1f, "achievement_score", "100 / 100")]
 	public void OnlyAFinishedAchievementShowsFull(int bestScore, float fill, string sprite, string popupProgress)
 	{
-		using (GameSession session = new GameSession())
+		using (GameSession session = new GameSession(GameSession.SavedProgress(3, 0)))
 		{
 			ProgressManager.Instance.BestScore = bestScore;
 			session.Run("tap achivementButton", "wait 2");

@@ -15,9 +15,8 @@ public sealed class GameSession : IDisposable
 
 	public GameSession(string prefsFile = null, bool fadeSplash = true)
 	{
-		PrefsFile = prefsFile ?? Path.Combine(Path.GetTempPath(), "game-test-" + Guid.NewGuid().ToString("N") + ".json");
+		PrefsFile = prefsFile ?? NewPrefsFile();
 		Environment.SetEnvironmentVariable("GAME_PREFS_FILE", PrefsFile);
-		LLNotificationManager.Scheduled.Clear();
 		LLStoreManager.AnswerPaid = false;
 		Scene.Build();
 		commands = new Commands(output);
@@ -28,6 +27,24 @@ public sealed class GameSession : IDisposable
 	}
 
 	public string PrefsFile { get; private set; }
+
+	/// <summary>
+	/// A prefs file saved by a player who has shot and played battleCount rounds with the given
+	/// best score, which is what the menu asks before it shows its bottom buttons, and who has
+	/// claimed today's gift.
+	/// </summary>
+	public static string SavedProgress(int battleCount, int bestScore)
+	{
+		string file = NewPrefsFile();
+		File.WriteAllText(file, "{\"ints\":{\"was_one_shoot_game\":1,\"battle_count\":" + battleCount + ",\"best_score_key\":" + bestScore + "},"
+			+ "\"strings\":{\"last_gift_date\":\"" + DateTime.Now.ToBinary() + "\",\"last_free_chest_date\":\"" + DateTime.Now.AddHours(-4).ToBinary() + "\"}}");
+		return file;
+	}
+
+	private static string NewPrefsFile()
+	{
+		return Path.Combine(Path.GetTempPath(), "game-test-" + Guid.NewGuid().ToString("N") + ".json");
+	}
 
 	/// <summary>
 	/// Runs the commands and returns what they printed.

@@ -21,4 +21,26 @@ public class LaunchTests
 			Assert.Contains("bestScoreLabel: Best: 42", shown);
 		}
 	}
+
+	[Fact]
+	public void AHiddenMenuButtonTakesNoPressBeforeItsSlide()
+	{
+		using (GameSession session = new GameSession())
+		{
+			Assert.Contains("screen: Menu", session.Run("tap chellengesButton", "tap achivementButton", "tap leaderboardButton", "wait 2", "show"));
+		}
+	}
+
+	[Fact]
+	public void EveryFirstLaunchFliesTheTypeItDrew()
+	{
+		for (int i = 0; i < 8; i++)
+		{
+			using (GameSession session = new GameSession(fadeSplash: false))
+			{
+				session.Run("wait 0.2");
+				Assert.Equal((WeaponFlyDifficultType)ProgressManager.Instance.LastRemoteSettingsValue, LevelManager.Instance.CurrentWeaponFlyDifficultType);
+			}
+		}
+	}
 }

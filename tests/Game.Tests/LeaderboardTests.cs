@@ -22,9 +22,10 @@ public class LeaderboardTests
 			Environment.SetEnvironmentVariable(SERVER_URL_VARIABLE, server.Url);
 			try
 			{
-				using (GameSession session = new GameSession())
+				using (GameSession session = new GameSession(GameSession.SavedProgress(3, 0)))
 				{
-					session.Run("tap centralButton", "wait 2", "down fireButton", "wait 0.2", "up fireButton", "wait 0.5", "down fireButton", "wait 0.2", "up fireButton", "wait 10", "tap closeButton", "wait 2", "tap backgroundButton", "wait 2");
+					// With the network the start offers the subscription first.
+					session.Run("tap closeButton", "wait 2", "tap centralButton", "wait 2", "down fireButton", "wait 0.2", "up fireButton", "wait 0.5", "down fireButton", "wait 0.2", "up fireButton", "wait 20", "tap closeButton", "wait 2", "tap backgroundButton", "wait 2");
 					int best = ProgressManager.Instance.BestScore;
 					Assert.True(best > 1);
 					WaitForBoard(session, best);
@@ -59,10 +60,11 @@ public class LeaderboardTests
 			Environment.SetEnvironmentVariable(SERVER_URL_VARIABLE, withServer ? server.Url : null);
 			try
 			{
-				using (GameSession session = new GameSession())
+				using (GameSession session = new GameSession(GameSession.SavedProgress(3, 0)))
 				{
 					if (withServer)
 					{
+						session.Run("tap closeButton", "wait 2");
 						WaitForBoard(session, 0);
 					}
 					Assert.Contains(expected, session.Run("tap leaderboardButton", "wait 2", "show"));

@@ -9,9 +9,8 @@ public class MissionTests
 	[Fact]
 	public void AShotsMissionPlayedToItsGoalPaysItsStarsOnceAndShowsThem()
 	{
-		using (GameSession session = new GameSession())
+		using (GameSession session = new GameSession(GameSession.SavedProgress(5, 100)))
 		{
-			ProgressManager.Instance.WasOneShootGame = true;
 			session.Run("tap chellengesButton", "wait 2", "tap missionButton 4", "wait 1");
 			Assert.Contains("missionLabel: Make 3/6/10 shots in one flight", session.Run("show"));
 			session.Run("tap playButton", "wait 1");
@@ -52,9 +51,56 @@ public class MissionTests
 	}
 
 	[Fact]
+	public void AThreeStarRunWithNothingNewSettlesAsAResultAndItsRetryWaitsForATap()
+	{
+		using (GameSession session = new GameSession(GameSession.SavedProgress(5, 100)))
+		{
+			MissionManager.Instance.SaveMissionStar(3, MissionType.Shots, GunType.Glock, 1);
+			session.Run(PlayGlockShots);
+			Assert.Contains("state: MissionCompleted", session.Run(Shots(10, "wait 3", "show")));
+			Assert.Equal(6, ProgressManager.Instance.BattleCount);
+			Assert.True(ProgressManager.Instance.ShouldViewAlert);
+			Assert.Contains("tapToStartLabel: Tap to start", session.Run("tap retryButton", "show"));
+		}
+	}
+
+	[Fact]
+	public void ClosingTheSecondChanceInAMissionPaysTheRunsNewStarsBeforeTheResult()
+	{
+		using (GameSession session = new GameSession(GameSession.SavedProgress(5, 100)))
+		{
+			session.Run(PlayGlockShots);
+			Assert.Contains("popup: RetryByAD", session.Run(Shots(3, "wait 20", "show")));
+			string reward = session.Run("tap closeButton", "wait 2", "show");
+			Assert.Contains("popup: MissionReward", reward);
+			Assert.Contains("rewardText: 100 coins", reward);
+			int coins = ProgressManager.Instance.Coins;
+			Assert.Contains("screen: ResultMission", session.Run("tap x1Button", "wait 3", "show"));
+			Assert.Equal(coins + 100, ProgressManager.Instance.Coins);
+			Assert.Equal(6, ProgressManager.Instance.BattleCount);
+		}
+	}
+
+	[Fact]
+	public void BackOnTheMissionRewardClaimsItOnceAndGoesOnToTheResult()
+	{
+		using (GameSession session = new GameSession(GameSession.SavedProgress(5, 100)))
+		{
+			session.Run(PlayGlockShots);
+			session.Run(Shots(10, "wait 3"));
+			int coins = ProgressManager.Instance.Coins;
+			string result = session.Run("back", "back", "wait 3", "show");
+			Assert.Contains("state: MissionCompleted", result);
+			Assert.Contains("popup: None", result);
+			Assert.Equal(coins + 300, ProgressManager.Instance.Coins);
+			Assert.Equal(0, ProposalManager.Instance.ShouldGetCoinsOnLevelReward);
+		}
+	}
+
+	[Fact]
 	public void AMissionOfALockedGunSendsThePlayerWhereTheGunIsGot()
 	{
-		using (GameSession session = new GameSession())
+		using (GameSession session = new GameSession(GameSession.SavedProgress(5, 100)))
 		{
 			string shown = session.Run("tap chellengesButton", "wait 2", "tap missionButton 19", "wait 1", "show");
 			Assert.Contains("popup: GetWeaponForMissionPopup", shown);
@@ -66,14 +112,13 @@ public class MissionTests
 	[Fact]
 	public void AMissionOfAnotherOpenGunStartsItsRoundWithThatGun()
 	{
-		using (GameSession session = new GameSession())
+		using (GameSession session = new GameSession(GameSession.SavedProgress(5, 100)))
 		{
-			ProgressManager.Instance.BattleCount = 5;
 			ProgressManager.Instance.AddNewGun(GunType.Colt);
 			string shown = session.Run("tap chellengesButton", "wait 2", "tap missionButton 22", "wait 1", "tap playButton", "wait 2", "show");
 			Assert.Contains("state: Game", shown);
 			Assert.Contains("mission: PerfectShot Colt level 1", shown);
-			Assert.Equal(GunType.TutorialColt, LevelManager.Instance.CurrentLevel.CurrentWeapon.GunType);
+			Assert.Equal(GunType.Colt, LevelManager.Instance.CurrentLevel.CurrentWeapon.GunType);
 		}
 	}
 
@@ -270,6 +315,11 @@ public class MissionTests
 			Assert.Equal(MissionType.Coins, type);
 		}
 	}
+
+	/// <summary>
+	/// From the menu to the first mission of the Glock, make shots in one flight, in play.
+	/// </summary>
+	private static readonly string[] PlayGlockShots = { "tap chellengesButton", "wait 2", "tap missionButton 4", "wait 1", "tap playButton", "wait 1" };
 
 	private static MissionBase Start(MissionType type, GunType gun)
 	{

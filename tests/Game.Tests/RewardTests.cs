@@ -128,6 +128,6 @@ public class RewardTests
 
 	private static void PlayRound(GameSession session)
 	{
-		session.Run("tap centralButton", "wait 2", "down fireButton", "wait 0.2", "up fireButton", "wait 10", "tap closeButton", "wait 2", "tap backgroundButton", "wait 2");
+		session.Run("tap centralButton", "wait 2", "down fireButton", "wait 0.2", "up fireButton", "wait 20", "tap closeButton", "wait 2", "tap backgroundButton", "wait 2");
 	}
 }

@@ -1,5 +1,3 @@
-using System;
-using System.IO;
 using UnityEngine;
 using Xunit;
 
@@ -53,6 +51,19 @@ public class RoundTests
 
 			session.Run("tap fireButton");
 			Assert.Equal(GameState.Result, Fly(session));
+		}
+	}
+
+	[Fact]
+	public void AShotPressedUnderThePausePopupDoesNotFire()
+	{
+		using (GameSession session = new GameSession(GameSession.SavedProgress(1, 0)))
+		{
+			Assert.Contains("popup: Pause", session.Run("tap centralButton", "wait 2", "tap buttonMenu", "wait 2", "show"));
+			Level level = LevelManager.Instance.CurrentLevel;
+			int bullets = level.BulletsCount;
+			session.Run("down fireButton", "wait 0.5", "up fireButton");
+			Assert.Equal(bullets, level.BulletsCount);
 		}
 	}
 
@@ -121,9 +132,7 @@ public class RoundTests
 	/// </summary>
 	private static GameSession PastTutorial()
 	{
-		string prefsFile = Path.Combine(Path.GetTempPath(), "game-test-" + Guid.NewGuid().ToString("N") + ".json");
-		File.WriteAllText(prefsFile, "{\"ints\":{\"was_one_shoot_game\":1},\"floats\":{},\"strings\":{}}");
-		return new GameSession(prefsFile);
+		return new GameSession(GameSession.SavedProgress(0, 0));
 	}
 
 	/// <summary>
