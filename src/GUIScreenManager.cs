@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using UnityEngine;
 
 /// <summary>
 /// Knows every screen under it by its ScreenType and keeps one of them open: opening a screen
@@ -40,11 +41,12 @@ public class GUIScreenManager : SingletonMonoBehaviour<GUIScreenManager>
 			return activeScreen;
 		}
 
-		// A result opens over the game screen, which stays beneath it and hears the state changes;
-		// a retry goes back to that same game screen.
+		// A result opens over the game screen, which stays beneath it, covered (scaled to zero), and
+		// hears the state changes; a retry goes back to that same game screen.
 		if (activeScreen != null && activeScreen.Type == ScreenType.Game && (type == ScreenType.Result || type == ScreenType.ResultMission))
 		{
 			gameScreenBeneath = activeScreen;
+			gameScreenBeneath.transform.localScale = Vector3.zero;
 			activeScreen = Instantiate(screens[type], transform);
 			activeScreen.Show();
 			return activeScreen;
@@ -56,6 +58,7 @@ public class GUIScreenManager : SingletonMonoBehaviour<GUIScreenManager>
 
 		GUIScreen previousScreen = activeScreen;
 		GUIScreen nextScreen = type == ScreenType.Game && gameScreenBeneath != null ? gameScreenBeneath : Instantiate(screens[type], transform);
+		nextScreen.transform.localScale = Vector3.one;
 		gameScreenBeneath = null;
 		activeScreen = nextScreen;
 		if (previousScreen != null && previousScreen.gameObject.activeSelf)

@@ -212,6 +212,12 @@ namespace UnityEngine
 			{
 				return;
 			}
+			// As in Unity, the whole hierarchy is disabled before any of it is destroyed, so an
+			// OnDisable still finds the objects beside it.
+			foreach (MonoBehaviour behaviour in GetComponentsInChildren<MonoBehaviour>(true))
+			{
+				behaviour.DisableForDestroy();
+			}
 			Transform ownTransform = transform;
 			foreach (Transform child in ownTransform.children.ToArray())
 			{

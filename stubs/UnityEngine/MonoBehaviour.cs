@@ -106,17 +106,22 @@ namespace UnityEngine
 			}
 		}
 
+		internal void DisableForDestroy()
+		{
+			if (enableCalled)
+			{
+				enableCalled = false;
+				SendMessageNow("OnDisable");
+			}
+		}
+
 		internal override void DestroyNow()
 		{
 			if (isDestroyed)
 			{
 				return;
 			}
-			if (enableCalled)
-			{
-				enableCalled = false;
-				SendMessageNow("OnDisable");
-			}
+			DisableForDestroy();
 			if (awoken)
 			{
 				SendMessageNow("OnDestroy");
