@@ -11,6 +11,8 @@ public class tk2dUIItem : MonoBehaviour
 
 	public event Action OnClick;
 
+	private bool pressed;
+
 	/// <summary>
 	/// A touch reaches the item through its own collider, where it has one, and only where it has
 	/// an area and no touch blocker stands in front of it.
@@ -52,22 +54,31 @@ public class tk2dUIItem : MonoBehaviour
 	#region Public
 	public void SimulateDown()
 	{
-		if (IsInputAvailable && OnDown != null)
+		if (!IsInputAvailable)
+		{
+			return;
+		}
+		pressed = true;
+		if (OnDown != null)
 		{
 			OnDown();
 		}
 	}
 
+	/// <summary>
+	/// Lifting the finger always releases the item that its down reached, whatever stands in front of it now.
+	/// </summary>
 	public void SimulateUp()
 	{
-		if (IsInputAvailable && OnUp != null)
+		if (pressed && OnUp != null)
 		{
 			OnUp();
 		}
+		pressed = false;
 	}
 
 	/// <summary>
-	/// A full press: down, up, then click, each only while the item still takes input.
+	/// A full press: down and up, then click while the item still takes input.
 	/// </summary>
 	public void SimulateClick()
 	{

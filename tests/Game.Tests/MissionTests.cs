@@ -35,8 +35,7 @@ public class MissionTests
 			// The retry starts a fresh round; reaching the saved three stars again pays nothing.
 			session.Run("tap retryButton");
 			Assert.Equal(0, LevelManager.Instance.CurrentLevel.Score);
-			// The press that completed the mission was released while input was off.
-			session.Run("wait 2", "up fireButton");
+			session.Run("wait 2");
 			string again = session.Run(Shots(10, "wait 3", "show"));
 			Assert.Contains("state: MissionCompleted", again);
 			Assert.Contains("popup: None", again);

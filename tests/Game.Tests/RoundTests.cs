@@ -41,10 +41,13 @@ public class RoundTests
 	{
 		using (GameSession session = PastTutorial())
 		{
-			session.Run("tap centralButton", "wait 2", "down fireButton", "wait 0.1", "up fireButton");
+			session.Run("tap centralButton", "wait 2");
+			// Held fire on the easy difficulty can keep the gun up for a long time.
+			LevelManager.Instance.CurrentWeaponFlyDifficultType = WeaponFlyDifficultType.Hard;
+			session.Run("down fireButton");
 			Assert.Equal(GameState.RetryByAD, Fly(session));
 
-			string shown = session.Run("wait 2", "tap continueButton", "wait 2", "show");
+			string shown = session.Run("wait 2", "up fireButton", "tap continueButton", "wait 2", "show");
 			Assert.Contains("state: Game", shown);
 			Assert.Contains("bulletsCountLabel: 10", shown);
 			Assert.Contains("tapToStartLabel: Tap to start", shown);
