@@ -133,7 +133,7 @@ public class BankSlot : MonoBehaviour {
 
 	private void ShopManager_OnPurchaseSuccessful (StoreItem item, bool isPurchased) {
 		// Every slot hears every purchase, so only the slot whose ID matches reacts.
-		if (storeItem.ShopItemID == item.ShopItemID) {
+		if (storeItem != null && storeItem.ShopItemID == item.ShopItemID) {
 			SuccessfulPurchase ();
 		}
 	}

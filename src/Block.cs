@@ -116,6 +116,7 @@ public class Block : LevelComponent
         if (idleEffect != null)
         {
             ObjectPoolHelper.ReturnToPool(idleEffect);
+            idleEffect = null;
         }
         // Same teardown as Destroy, with the idle effect already returned above.
         if (isNeedDestroyByCollision)

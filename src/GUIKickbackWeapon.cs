@@ -87,13 +87,13 @@ public class GUIKickbackWeapon : MonoBehaviour
 	{
 		if (gunType == GUIWeapon.GunType)
 		{
-			// The kickback runs 0.02 s later, but the counter is bumped now, so the delayed call
-			// already sees the incremented count.
+			// The kickback runs 0.02 s later, and the counter is bumped after it, so the first shot
+			// kicks with a count of 0.
 			SingletonMonoBehaviour<Scheduler>.Instance.CallMethodWithDelay(this, () =>
 			{
 				PlayKickback();
+				currentShotCount++;
 			}, 0.02f);
-			currentShotCount++;
 		}
 	}
 

@@ -101,6 +101,8 @@ public class GameScreen : GUIScreen
 
     private bool isProgressPlay = false;
 
+    private Coroutine feedbackCoroutine;
+
     #region Event
 
     public static event Action OnFireButtonDown;
@@ -157,20 +159,20 @@ public class GameScreen : GUIScreen
     #region Cache methods
 
     /// <summary>
-    /// Tweens are reset here as well as in the coroutine, so that the panel starts hidden when no
-    /// mission is shown.
+    /// Tweens are reset here before the coroutine shows the panel, so that the panel starts hidden
+    /// when no mission is shown.
     /// </summary>
     private void Start()
     {
         FeedbackStart();
 
+        missionShowTween.SetEndStateImmediately();
+        missionColorControl.HideImmediately();
+
         if (this.isActiveAndEnabled && SingletonMonoBehaviour<LevelManager>.Instance.CurrentGameMode == GameMode.MissionGame)
         {
             StartCoroutine(ShowMissionProgress());
         }
-
-        missionShowTween.SetEndStateImmediately();
-        missionColorControl.HideImmediately();
 
         // A battle count of zero means this is the first battle, so the tap-to-start hint is shown
         // and the hand hint stays off until a weapon asks for it.
@@ -243,7 +245,7 @@ public class GameScreen : GUIScreen
 
             feedbackList.Add(text);
 
-            StartCoroutine(ShowFeedback(feedbackList.FirstObject()));
+            feedbackCoroutine = StartCoroutine(ShowFeedback(feedbackList.FirstObject()));
         }
         else if (addToStack)
         {
@@ -292,7 +294,7 @@ public class GameScreen : GUIScreen
 
         if (feedbackList.Count != 0)
         {
-            StartCoroutine(ShowFeedback(feedbackList.FirstObject()));
+            feedbackCoroutine = StartCoroutine(ShowFeedback(feedbackList.FirstObject()));
         }
         else
         {
@@ -312,10 +314,9 @@ public class GameScreen : GUIScreen
         {
             if (isFeedbackPlay)
             {
-                // This builds a new enumerator instead of using the running one, so it may not
-                // stop the live feedback coroutine. Clearing the list and the flag keeps its tail
-                // from chaining.
-                StopCoroutine(ShowFeedback());
+                // Stops the live feedback coroutine; clearing the list and the flag lets the next
+                // feedback start afresh.
+                StopCoroutine(feedbackCoroutine);
 
                 hideFeedback.SetEndState();
 

@@ -118,6 +118,11 @@ public class GunTrail : MonoBehaviour
 		IsActiveTrail = false;
 	}
 
+	private void OnDestroy()
+	{
+		DestroyTrail();
+	}
+
 	private void LateUpdate()
 	{
 		if (!Use)

@@ -180,8 +180,6 @@ public class LeaderboardScreen : GUIScreen
         {
             LeaderboardSlot info = null;
 
-            // Pool slots past count are left as they are, so a shorter list can leave older rows
-            // visible.
             if (leaderboardInfos.Count - 1 < i)
             {
                 info = Instantiate(leaderboardSlotPrefab);
@@ -206,6 +204,12 @@ public class LeaderboardScreen : GUIScreen
             info.transform.localPosition = Vector3.zero + Vector3.down * (cellHeight / GUIManager.GuiScale) * i * GUIManager.GuiScale * GameManager.RetinaMultiplier;
             info.transform.localScale = Vector3.one;
             info.gameObject.SetActive(true);
+        }
+
+        // Pool slots past count are hidden, so a shorter list leaves no older rows visible.
+        for (int i = count; i < leaderboardInfos.Count; i++)
+        {
+            leaderboardInfos[i].gameObject.SetActive(false);
         }
 
         // The rows next to the player's row are flagged with their side, false for the row above
@@ -313,13 +317,11 @@ public class LeaderboardScreen : GUIScreen
 
     private void SortLevelButton_OnClick()
     {
-        // Ignores a press on the sort that is already active. currentSortKey is set before
-        // Initialize, so it changes even when Initialize finds no data.
+        // Ignores a press on the sort that is already active. Initialize sets currentSortKey only
+        // when it finds the data, so a press without data can be repeated.
         if (currentSortKey == null || !currentSortKey.Equals(SortByLevel))
         {
-            currentSortKey = SortByLevel;
-
-            Initialize(currentSortKey);
+            Initialize(SortByLevel);
         }
     }
 
@@ -327,9 +329,7 @@ public class LeaderboardScreen : GUIScreen
     {
         if (currentSortKey == null || !currentSortKey.Equals(SortByScore))
         {
-            currentSortKey = SortByScore;
-
-            Initialize(currentSortKey);
+            Initialize(SortByScore);
         }
     }
 

@@ -591,11 +591,12 @@ public class Level : MonoBehaviour
         else
         {
             // Input is blocked for the length of the delay so the player can't act before the gun
-            // is live again; InputEnable must pair with this call.
+            // is live again; InputEnable must pair with this call. A game paused again meanwhile
+            // keeps the gun off.
             GUIManager.InputDisable(this);
             SingletonMonoBehaviour<Scheduler>.Instance.CallMethodWithDelay(this, () =>
             {
-                CurrentWeapon.Enable(isEnable);
+                CurrentWeapon.Enable(isEnable && SingletonMonoBehaviour<GameManager>.Instance.CurrentGameState == GameState.Game);
                 GUIManager.InputEnable(this);
             }, delay);
 
@@ -798,8 +799,8 @@ public class Level : MonoBehaviour
 
     private void BottomLimitCollider_OnWeaponCollision()
     {
-        // The first hit on the bottom gives the retry offer, unless slow motion for mission
-        // success is playing. Later hits end the round.
+        // The first hit on the bottom gives the retry offer and later hits end the round, unless
+        // slow motion for mission success is playing.
         if (IsFirstWeaponCollision)
         {
             IsFirstWeaponCollision = false;
@@ -810,7 +811,7 @@ public class Level : MonoBehaviour
         }
         else
         {
-            if (SingletonMonoBehaviour<GameManager>.Instance.CurrentGameState == GameState.Game)
+            if (SingletonMonoBehaviour<GameManager>.Instance.CurrentGameState == GameState.Game && !isSlowMotionPlay)
             {
                 if (SingletonMonoBehaviour<LevelManager>.Instance.CurrentGameMode == GameMode.MissionGame)
                 {

@@ -425,8 +425,8 @@ public class MenuScreen : GUIScreen {
 
     private void GameManager_OnGameStateChanged(GameState prevState, GameState newState) {
         if (newState == GameState.Menu) {
-            // Sets only the number, without the localized prefix that OnEnable adds.
-            bestScoreLabel.text = SingletonMonoBehaviour<ProgressManager>.Instance.BestScore.ToString();
+            // The same localized prefix and number that OnEnable sets.
+            bestScoreLabel.text = SingletonMonoBehaviour<LocalisationManager>.Instance.GetTextByKey(LocalizationKeys.BEST_SCORE) + SingletonMonoBehaviour<ProgressManager>.Instance.BestScore;
         }
     }
 

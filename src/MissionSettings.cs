@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using UnityEngine;
 
 /// <summary>
-/// Values are explicit and have gaps: 1, 2 and 4 to 7 are unused. Reordering entries leaves stored
+/// Values are explicit and have gaps: 2 and 4 to 7 are unused. Reordering entries leaves stored
 /// values unchanged.
 /// </summary>
 public enum MissionType

@@ -169,14 +169,18 @@ public class MissionsScreen : GUIScreen {
                         insideSlotCounter++;
                         littleIconSpriteIndex++;
 
-                        // Wraps to a new row after blockInRow slots. A partial last row does not
-                        // advance, and line 589 then removes one block gap.
+                        // Wraps to a new row after blockInRow slots.
                         if (insideSlotCounter == blockInRow) {
                             insideSlotCounter = 0;
                             scrollView.contentLength += SlotSize.y + SpaceBetweenBlocks.y;
                             totalRowCount++;
                         }
                     }
+                }
+                // A partial last row advances as a full one does.
+                if (insideSlotCounter != 0) {
+                    scrollView.contentLength += SlotSize.y + SpaceBetweenBlocks.y;
+                    totalRowCount++;
                 }
                 scrollView.contentLength += SpaceBetweenGuns - SpaceBetweenBlocks.y;
                 rootContentCell.LayoutHandlerObjects.Add(missionGunSlot.InheritLayout);

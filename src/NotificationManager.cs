@@ -95,6 +95,14 @@ public class NotificationManager : SingletonMonoBehaviour<NotificationManager>
                     break;
             }
         }
+        else
+        {
+            // Turned off: the scheduled reminders are cancelled, and the chest one is scheduled
+            // again once reminders are turned back on.
+            ClearAllNotification(RidesNotificationType.DailyGift);
+            ClearAllNotification(RidesNotificationType.FreeChest);
+            LastFreeChestNotifyDate = System.DateTime.MinValue;
+        }
     }
 	
     public void RegisterNotification(RidesNotificationType type, System.DateTime fireDate, bool isRepeatEveryDay = false)
@@ -141,7 +149,7 @@ public class NotificationManager : SingletonMonoBehaviour<NotificationManager>
 
         // Reschedules only when the ready day changes or on first use, so repeated updates on the
         // same day keep the existing schedule.
-        if (LastFreeChestNotifyDate.Day != lastDateTime.Day || LastFreeChestNotifyDate == System.DateTime.MinValue)
+        if (LastFreeChestNotifyDate.Date != lastDateTime.Date || LastFreeChestNotifyDate == System.DateTime.MinValue)
         {
             LastFreeChestNotifyDate = lastDateTime;
             RegisterNotification(RidesNotificationType.FreeChest, lastDateTime, true);

@@ -635,6 +635,8 @@ public class ProposalManager : SingletonMonoBehaviour<ProposalManager>
         GameManager.OnGameStateChanged -= GameManager_OnGameStateChanged;
         GameManager.OnGameFocus -= GameManager_OnGameFocus;
         GUIPopupManager.OnPopupHide -= GuiPopupManager_OnPopupHide;
+        AdvertisingManager.OnVideoAdFinish -= AdvertisingManager_OnVideoAdFinish;
+        AdvertisingManager.OnInterstitialShow -= AdvertisingManager_OnInterstitialShow;
 
         // Stored with the offset, matching the shifted clock that CalculateNonActiveReward
         // compares it with on the next enable.
@@ -810,15 +812,15 @@ public class ProposalManager : SingletonMonoBehaviour<ProposalManager>
     private void CalculateNonActiveReward()
     {
         // With defaults of 20 to 1440 minutes and 30 to 150 coins the slope is 120/1420, about
-        // 0.0845. A 600-minute gap gives about 80.7, stored as 80; 1440 minutes or more gives
-        // about 151.7, stored as 150. Raw minutes are multiplied, not minutes above the minimum.
+        // 0.0845. A 600-minute gap gives about 79.0, stored as 80; 1440 minutes or more gives
+        // 150. The minutes above the minimum are multiplied.
         // Gaps at or under the minimum leave a pending reward untouched, and longer gaps overwrite
         // it.
         if ((DateTimeNowWithOffSet - DateOfGameClose).TotalMinutes > MinRewardMinuties)
         {
             int rewardInterpolate = Mathf.Clamp((int)(DateTimeNowWithOffSet - DateOfGameClose).TotalMinutes, MinRewardMinuties, MaxRewardMinuties);
             float rewardMultiplier = ((float)(MaxRewardValue - MinRewardValue) / (float)(MaxRewardMinuties - MinRewardMinuties));
-            float coinsToGet = rewardMultiplier * rewardInterpolate + MinRewardValue;
+            float coinsToGet = rewardMultiplier * (rewardInterpolate - MinRewardMinuties) + MinRewardValue;
             // Rounds to the nearest multiple of five; a remainder of exactly 2.5 rounds down.
             ShouldGetCoinsOnNotActiveReward = coinsToGet % 5 > 2.5 ? ((int)(coinsToGet / 5)) * 5 + 5 : ((int)(coinsToGet / 5)) * 5;
         }

@@ -43,11 +43,12 @@ public class WeaponWithGrenadeLauncher : WeaponBase
         base.Shoot();
 
         // The counter drops on every shot. The launcher fires when it reaches zero, but only once
-        // per downCount value. If it already fired for this downCount, the counter keeps going
-        // negative until downCount changes.
+        // per downCount value and only with a bullet left for its grenade. Until then the counter
+        // keeps going negative.
         shootsCounter--;
         if (shootsCounter <= 0 &&
-                lastDownCount != downCount)
+                lastDownCount != downCount &&
+                (CurrentLevel.BulletsCount > 0 || IsArsenalWeapon))
         {
             lastDownCount = downCount;
             LauncherShoot();

@@ -13,7 +13,7 @@ public class MissionTests
 		{
 			session.Run("tap chellengesButton", "wait 2", "tap missionButton 4", "wait 1");
 			Assert.Contains("missionLabel: Make 3/6/10 shots in one flight", session.Run("show"));
-			session.Run("tap playButton", "wait 1");
+			Assert.Contains("missionText: Make 3/6/10 shots in one flight", session.Run("tap playButton", "wait 1", "show"));
 			Assert.Contains("progress: 3/10  stars: 1 (saved 1)", session.Run(Shots(3, "show")));
 
 			string reward = session.Run(Shots(7, "wait 3", "show"));
@@ -93,6 +93,20 @@ public class MissionTests
 			Assert.Contains("popup: None", result);
 			Assert.Equal(coins + 300, ProgressManager.Instance.Coins);
 			Assert.Equal(0, ProposalManager.Instance.ShouldGetCoinsOnLevelReward);
+		}
+	}
+
+	[Fact]
+	public void AFallAfterTheSecondChanceDuringTheGoalsSlowMotionPaysTheRewardOnce()
+	{
+		using (GameSession session = new GameSession(GameSession.SavedProgress(5, 100)))
+		{
+			session.Run(PlayGlockShots);
+			LevelManager.Instance.CurrentLevel.IsFirstWeaponCollision = false;
+			Shoot(10, 270);
+			Raise(typeof(BottomLimitCollider), "OnWeaponCollision");
+			Assert.Contains("popup: MissionReward", session.Run("wait 5", "show"));
+			Assert.Equal(300, ProposalManager.Instance.ShouldGetCoinsOnLevelReward);
 		}
 	}
 

@@ -62,7 +62,7 @@ public class RewardTests
 
 	[Theory]
 	[InlineData(10, 0)]
-	[InlineData(30, 35)]
+	[InlineData(30, 30)]
 	[InlineData(600, 80)]
 	[InlineData(3000, 150)]
 	public void TheTimeAwayRewardGrowsWithTheMinutesAndRoundsToFive(int minutes, int coins)

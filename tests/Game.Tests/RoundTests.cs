@@ -130,6 +130,26 @@ public class RoundTests
 		}
 	}
 
+	[Fact]
+	public void TheGrenadeLauncherSpendsNoBulletTheGunDoesNotHave()
+	{
+		using (GameSession session = PastTutorial())
+		{
+			ProgressManager.Instance.AddNewGun(GunType.MGL);
+			session.Run("tap uiItem 10", "wait 1", "tap centralButton", "wait 2");
+			Level level = LevelManager.Instance.CurrentLevel;
+			Assert.Equal(GunType.MGL, level.CurrentWeapon.GunType);
+			for (int i = 0; i < 4; i++)
+			{
+				session.Run("down fireButton", "wait 0.06", "up fireButton", "wait 0.3");
+			}
+			Assert.Equal(20, level.BulletsCount);
+			level.BulletsCount = 1;
+			session.Run("down fireButton", "wait 0.06", "up fireButton");
+			Assert.Equal(0, level.BulletsCount);
+		}
+	}
+
 	/// <summary>
 	/// A player who has played the pistol tutorial: the carousel's Glock is the plain gun.
 	/// </summary>
