@@ -63,17 +63,17 @@ public class GUIPopup : GUIControl
 		{
 			GUIPopup.OnShow(this);
 		}
-		Action<GUIControl> b = delegate(GUIControl c)
+		Action<GUIControl> onShown = delegate(GUIControl control)
 		{
 			if (onFinished != null)
 			{
-				onFinished(c);
+				onFinished(control);
 			}
 			tk2dUIManager.Instance.InputEnabled = true;
 		};
 		// The wrapper re-enables input after the caller's callback, so that callback runs with
 		// input still blocked.
-		base.Show(b, immediately, delay, callInvokes);
+		base.Show(onShown, immediately, delay, callInvokes);
 	}
 
 	public override void Hide(Action<GUIControl> onFinished, bool immediately, float delay, bool callInvokes)
@@ -94,11 +94,11 @@ public class GUIPopup : GUIControl
 		{
 			GUIPopup.OnHideEvent(this);
 		}
-		Action<GUIControl> b = delegate(GUIControl c)
+		Action<GUIControl> onHidden = delegate(GUIControl control)
 		{
 			if (onFinished != null)
 			{
-				onFinished(c);
+				onFinished(control);
 			}
 			// Pairs with GUIManager.InputDisable above; both must stay balanced or input remains
 			// blocked for this popup.
@@ -110,7 +110,7 @@ public class GUIPopup : GUIControl
 			}
 			tk2dUIManager.Instance.InputEnabled = true;
 		};
-		base.Hide(b, immediately, delay, callInvokes);
+		base.Hide(onHidden, immediately, delay, callInvokes);
 	}
 
 	[SerializeField]

@@ -87,7 +87,7 @@ public class GUISplashLoader : MonoBehaviour
 			TweenColor tween = TweenColor.SetColor(this.splashSprite.Sprite.gameObject, new Color(1f, 1f, 1f, 0f), this.fadeTime);
 			// Fades even while the game's time scale is zero.
 			tween.ignoreTimeScale = true;
-			tween.SetOnFinishedDelegate(delegate(ITweener a)
+			tween.SetOnFinishedDelegate(delegate(ITweener tweener)
 			{
 				// Order matters: input comes back and the sprite hides before the callback, then
 				// the sprite is destroyed and the loader disabled.

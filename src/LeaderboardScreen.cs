@@ -67,9 +67,9 @@ public class LeaderboardScreen : GUIScreen
 
     #endregion
 
-    private LeaderboardSlot ourLeaderboardInfo;
+    private LeaderboardSlot ourLeaderboardSlot;
 
-    private List<LeaderboardSlot> leaderboardInfos = new List<LeaderboardSlot>();
+    private List<LeaderboardSlot> leaderboardSlots = new List<LeaderboardSlot>();
 
     private float cellHeight;
 
@@ -178,38 +178,38 @@ public class LeaderboardScreen : GUIScreen
 
         for (int i = 0; i < count; i++)
         {
-            LeaderboardSlot info = null;
+            LeaderboardSlot slot = null;
 
-            if (leaderboardInfos.Count - 1 < i)
+            if (leaderboardSlots.Count - 1 < i)
             {
-                info = Instantiate(leaderboardSlotPrefab);
+                slot = Instantiate(leaderboardSlotPrefab);
 
-                leaderboardInfos.Add(info);
+                leaderboardSlots.Add(slot);
             }
             else
             {
-                info = leaderboardInfos[i];
+                slot = leaderboardSlots[i];
             }
 
-            info.Init(i + 1, inLeaderboardInfos[i], SingletonMonoBehaviour<HTTPRequestManager>.Instance.UserId == inLeaderboardInfos[i].userId, parentScrollCell);
+            slot.Init(i + 1, inLeaderboardInfos[i], SingletonMonoBehaviour<HTTPRequestManager>.Instance.UserId == inLeaderboardInfos[i].userId, parentScrollCell);
             
             if (SingletonMonoBehaviour<HTTPRequestManager>.Instance.UserId == inLeaderboardInfos[i].userId)
             {
                 localIndex = i;
             }
 
-            info.transform.parent = leaderScrollView.contentContainer;
+            slot.transform.parent = leaderScrollView.contentContainer;
             // GuiScale cancels out, so row i sits at cellHeight * RetinaMultiplier * i below the
             // top. With a height of 40 at 2x, row 3 is at -240.
-            info.transform.localPosition = Vector3.zero + Vector3.down * (cellHeight / GUIManager.GuiScale) * i * GUIManager.GuiScale * GameManager.RetinaMultiplier;
-            info.transform.localScale = Vector3.one;
-            info.gameObject.SetActive(true);
+            slot.transform.localPosition = Vector3.zero + Vector3.down * (cellHeight / GUIManager.GuiScale) * i * GUIManager.GuiScale * GameManager.RetinaMultiplier;
+            slot.transform.localScale = Vector3.one;
+            slot.gameObject.SetActive(true);
         }
 
         // Pool slots past count are hidden, so a shorter list leaves no older rows visible.
-        for (int i = count; i < leaderboardInfos.Count; i++)
+        for (int i = count; i < leaderboardSlots.Count; i++)
         {
-            leaderboardInfos[i].gameObject.SetActive(false);
+            leaderboardSlots[i].gameObject.SetActive(false);
         }
 
         // The rows next to the player's row are flagged with their side, false for the row above
@@ -218,12 +218,12 @@ public class LeaderboardScreen : GUIScreen
         {
             if (localIndex > 0)
             {
-                leaderboardInfos[localIndex - 1].UserNear(false);
+                leaderboardSlots[localIndex - 1].UserNear(false);
             }
 
-            if (localIndex < leaderboardInfos.Count - 1)
+            if (localIndex < leaderboardSlots.Count - 1)
             {
-                leaderboardInfos[localIndex + 1].UserNear(true);
+                leaderboardSlots[localIndex + 1].UserNear(true);
             }
         }
 
@@ -246,22 +246,22 @@ public class LeaderboardScreen : GUIScreen
 
     private void InitializeOurInfo(LeaderboardInfo leaderboardInfo)
     {
-        if (ourLeaderboardInfo == null)
+        if (ourLeaderboardSlot == null)
         {
-            ourLeaderboardInfo = Instantiate(leaderboardSlotPrefab);
+            ourLeaderboardSlot = Instantiate(leaderboardSlotPrefab);
         }
 
         // The player's place is shown one higher than playerPlace, the same +1 the scroll rows get
         // from their index.
-        ourLeaderboardInfo.Init(leaderboardInfo.playerPlace + 1, leaderboardInfo, true, parentOurCell, false);
+        ourLeaderboardSlot.Init(leaderboardInfo.playerPlace + 1, leaderboardInfo, true, parentOurCell, false);
 
-        ourLeaderboardInfo.transform.parent = ourLeaderCell.transform;
-        ourLeaderboardInfo.transform.position = ourLeaderCell.transform.position;
+        ourLeaderboardSlot.transform.parent = ourLeaderCell.transform;
+        ourLeaderboardSlot.transform.position = ourLeaderCell.transform.position;
         // Moved toward the camera by 60 so the pinned row draws above the cell's background.
-        ourLeaderboardInfo.transform.localPosition = Vector3.back * 60;
-        ourLeaderboardInfo.transform.localScale = Vector3.one;
+        ourLeaderboardSlot.transform.localPosition = Vector3.back * 60;
+        ourLeaderboardSlot.transform.localScale = Vector3.one;
 
-        ourLeaderboardInfo.EnableLines(false);
+        ourLeaderboardSlot.EnableLines(false);
 
 
         GUILayouter layouter = parentOurCell.CachedTransform.parent.GetComponent<GUILayouter>();

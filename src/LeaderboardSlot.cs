@@ -33,7 +33,7 @@ public class LeaderboardSlot : MonoBehaviour
 		this.levelLabel.color = ((!isOurInfo) ? this.textColorGeneral : this.textColorPlayer);
 		this.starSprite.color = ((!isOurInfo) ? this.textColorGeneral : this.textColorPlayer);
 		GunType gunType = (GunType)inLeaderboardInfo.value.GunType;
-		GUIWeapon guiweaponByType = SingletonMonoBehaviour<ContentManager>.Instance.GetGUIWeaponByType(gunType);
+		GUIWeapon guiWeapon = SingletonMonoBehaviour<ContentManager>.Instance.GetGUIWeaponByType(gunType);
 		// Overrides the shared color set above, so the golden gun keeps its own tint even on the
 		// player's row.
 		if (gunType == GunType.PremiumAK47)
@@ -41,10 +41,10 @@ public class LeaderboardSlot : MonoBehaviour
 			this.gunSprite.color = this.goldenGunIconColor;
 		}
 		// Hides the icon when the gun type is unknown or has no leaderboard sprite.
-		if (guiweaponByType != null && !guiweaponByType.LeaderboardSpriteName.Equals(string.Empty))
+		if (guiWeapon != null && !guiWeapon.LeaderboardSpriteName.Equals(string.Empty))
 		{
 			this.gunSprite.gameObject.SetActive(true);
-			this.gunSprite.SetSprite(guiweaponByType.LeaderboardSpriteName);
+			this.gunSprite.SetSprite(guiWeapon.LeaderboardSpriteName);
 		}
 		else
 		{
@@ -78,7 +78,7 @@ public class LeaderboardSlot : MonoBehaviour
 
 	private string GetLevelStr(int level)
 	{
-		StringBuilder stringBuilder = new StringBuilder(SingletonMonoBehaviour<LocalisationManager>.Instance.GetTextByKey("ui.screen.leaderboard.slot.lvl"));
+		StringBuilder stringBuilder = new StringBuilder(SingletonMonoBehaviour<LocalisationManager>.Instance.GetTextByKey(LVL_KEY));
 		stringBuilder.Append(level.ToString());
 		return stringBuilder.ToString();
 	}

@@ -164,12 +164,12 @@ public class MissionBase : MonoBehaviour
     {
         StringBuilder sb = new StringBuilder();
 
-        string firstKey = SingletonMonoBehaviour<LocalisationManager>.Instance.GetTextByKey(missionTextFirstKey);
-        string secondKey = SingletonMonoBehaviour<LocalisationManager>.Instance.GetTextByKey(missionTextSecondKey);
+        string firstText = SingletonMonoBehaviour<LocalisationManager>.Instance.GetTextByKey(missionTextFirstKey);
+        string secondText = SingletonMonoBehaviour<LocalisationManager>.Instance.GetTextByKey(missionTextSecondKey);
 
-        if(firstKey != null)
+        if(firstText != null)
         {
-            sb.Append(firstKey);
+            sb.Append(firstText);
             sb.Append(" ");
         }
 
@@ -179,10 +179,10 @@ public class MissionBase : MonoBehaviour
         sb.Append(inNeedValue);
 
         // The second text is only added when the first was found.
-        if (firstKey != null)
+        if (firstText != null)
         {
             sb.Append(" ");
-            sb.Append(secondKey);
+            sb.Append(secondText);
         }
 
         return sb.ToString();
@@ -192,12 +192,12 @@ public class MissionBase : MonoBehaviour
     {
 		StringBuilder sb = new StringBuilder();
 
-        string firstKey = SingletonMonoBehaviour<LocalisationManager>.Instance.GetTextByKey(missionTextFirstKey);
-        string secondKey = SingletonMonoBehaviour<LocalisationManager>.Instance.GetTextByKey(missionTextSecondKey);
+        string firstText = SingletonMonoBehaviour<LocalisationManager>.Instance.GetTextByKey(missionTextFirstKey);
+        string secondText = SingletonMonoBehaviour<LocalisationManager>.Instance.GetTextByKey(missionTextSecondKey);
 
-        if (firstKey != null)
+        if (firstText != null)
         {
-            sb.Append(firstKey);
+            sb.Append(firstText);
             sb.Append(" ");
         }
 
@@ -208,10 +208,10 @@ public class MissionBase : MonoBehaviour
                 sb.Append("/");
         }
 
-        if (firstKey != null)
+        if (firstText != null)
         {
             sb.Append(" ");
-            sb.Append(secondKey);
+            sb.Append(secondText);
         }
 
         return sb.ToString();

@@ -39,20 +39,20 @@ public class MissionManager : SingletonMonoBehaviour<MissionManager>
 
 	public void StartMission (MissionType missionType, GunType gunType, int level)
 	{
-		var catalogueItem = GetSettingsByLevel(missionType, gunType);
+		var missionSettings = GetSettingsByLevel(missionType, gunType);
 		// Throws if no settings entry matches this level, because Find returns null for a class
 		// element and ValueByStar is then read from it; this happens before any old mission is
 		// destroyed.
-		var valueByStar = catalogueItem.SettingsByLevel.Find(settings => settings.Level == level).ValueByStar;
-		var nextLevelPrefab = missionBases.Find(item => item.Type == missionType);
+		var valueByStar = missionSettings.SettingsByLevel.Find(settings => settings.Level == level).ValueByStar;
+		var missionPrefab = missionBases.Find(item => item.Type == missionType);
 		// An unknown mission type leaves the current mission untouched.
-		if (nextLevelPrefab == null)
+		if (missionPrefab == null)
 			return;
 
 		if (currentMission != null)
 			Destroy(currentMission.gameObject);
 
-		currentMission = Instantiate(nextLevelPrefab, transform);
+		currentMission = Instantiate(missionPrefab, transform);
 		currentMission.Enable(true);
 		currentMission.ValueByStar = valueByStar;
 		currentMission.CurrentLevel = level;
@@ -91,8 +91,7 @@ public class MissionManager : SingletonMonoBehaviour<MissionManager>
 	public MissionSettings GetSettingsByLevel(MissionType missionType, GunType gunType)
 	{
 		var gunInfo = MissionGunInfos.Find(info => info.GunType == gunType);
-		var catalogueItem = gunInfo.MissionSettings.Find(settings => settings.MissionType == missionType);
-		return catalogueItem;
+		return gunInfo.MissionSettings.Find(settings => settings.MissionType == missionType);
 	}
 	public int LoadMissionStar (MissionType missionType, GunType gunType, int level)
 	{
@@ -137,11 +136,11 @@ public class MissionManager : SingletonMonoBehaviour<MissionManager>
 		var str = CustomPlayerPrefs.GetString("last_mission", string.Empty);
 		if (string.IsNullOrEmpty(str))
 			return false;
-		var parser = str.Split(';');
-		starCount = parser[0].ToInt32();
-		missionType = (MissionType)parser[1].ToInt32();
-		gunType = (GunType)parser[2].ToInt32();
-		level = parser[3].ToInt32();
+		var parts = str.Split(';');
+		starCount = parts[0].ToInt32();
+		missionType = (MissionType)parts[1].ToInt32();
+		gunType = (GunType)parts[2].ToInt32();
+		level = parts[3].ToInt32();
 		return true;
 	}
 
@@ -191,8 +190,8 @@ public class MissionManager : SingletonMonoBehaviour<MissionManager>
 	/// </summary>
 	private void StopCurrentMission ()
 	{
-		int current_score = CurrentMission.GetCurrentStarCount();
-		if (current_score > CurrentMission.LastStarCount)
+		int currentStarCount = CurrentMission.GetCurrentStarCount();
+		if (currentStarCount > CurrentMission.LastStarCount)
 		{
 			ProgressManager.Instance.ShouldViewAlert = true;
 			LevelManager.Instance.CurrentLevel.IsNewLevelInCurrentRound = true;

@@ -73,12 +73,11 @@ public class MissionSlot : MonoBehaviour
 		});
 		// The slot counts as unlocked if the gun is opened, offered by subscription, or already
 		// has at least one star.
-		bool flag = SingletonMonoBehaviour<ProgressManager>.Instance.OpenedGuns.Contains(weapon.GunType) || weapon.IsAvailableForSubscription || starsCount > 0;
-		this.lockLayout.SetActive(!flag);
-		GameObject[] array = this.unlockLayouts;
-		for (int i = 0; i < array.Length; i++)
+		bool isUnlocked = SingletonMonoBehaviour<ProgressManager>.Instance.OpenedGuns.Contains(weapon.GunType) || weapon.IsAvailableForSubscription || starsCount > 0;
+		this.lockLayout.SetActive(!isUnlocked);
+		for (int i = 0; i < this.unlockLayouts.Length; i++)
 		{
-			array[i].SetActive(flag);
+			this.unlockLayouts[i].SetActive(isUnlocked);
 		}
 	}
 

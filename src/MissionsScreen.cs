@@ -115,9 +115,9 @@ public class MissionsScreen : GUIScreen {
     private void InitMissions() {
         // Width of one row of slots without trailing spacing; e.g. slots 100 wide with 20 spacing
         // and 3 per row give 3*120-20 = 340.
-        float collumWidthLenght = (SlotSize.x + SpaceBetweenBlocks.x) * blockInRow - SpaceBetweenBlocks.x;
+        float rowWidth = (SlotSize.x + SpaceBetweenBlocks.x) * blockInRow - SpaceBetweenBlocks.x;
         // Left offset that centers the row on the screen.
-        float startContentPositionX = (ScreenDimentions.Width - collumWidthLenght) / 2;
+        float startContentPositionX = (ScreenDimentions.Width - rowWidth) / 2;
 
         int totalRowCount = 0;
         // contentLength doubles as the running y cursor: every item is placed at minus the current
@@ -143,7 +143,7 @@ public class MissionsScreen : GUIScreen {
                 totalRowCount++;
 
                 int insideSlotCounter = 0;
-                int littleIconSpriteIndex = 1;
+                int slotNumber = 1;
 
                 foreach (MissionSettings missionSetting in gun.MissionSettings) {
                     foreach (MissionLevelSettings levelSettings in missionSetting.SettingsByLevel) {
@@ -162,12 +162,12 @@ public class MissionsScreen : GUIScreen {
                         }
 
                         missionSlot.ParentGunHeight = missionGunSlot.transform.localPosition.y;
-                        missionSlot.InitSlot(littleIconSpriteIndex, loadMissionStar, starCount, levelSettings, gunSettings, MissionManager.MissionBaseFromType(missionSetting.MissionType), PositionDelta * totalRowCount);
+                        missionSlot.InitSlot(slotNumber, loadMissionStar, starCount, levelSettings, gunSettings, MissionManager.MissionBaseFromType(missionSetting.MissionType), PositionDelta * totalRowCount);
                         missionSlot.transform.localPosition = Vector3.down * scrollView.contentLength + Vector3.right * ((SlotSize.x + SpaceBetweenBlocks.x) * insideSlotCounter + startContentPositionX);
                         rootContentCell.LayoutHandlerObjects.Add(missionSlot.InheritLayout);
 
                         insideSlotCounter++;
-                        littleIconSpriteIndex++;
+                        slotNumber++;
 
                         // Wraps to a new row after blockInRow slots.
                         if (insideSlotCounter == blockInRow) {

@@ -276,10 +276,9 @@ public class SelectWeaponScreen : MonoBehaviour
 
 	private void OnEnable()
 	{
-		tk2dUIItem[] array = centralButtons;
-		foreach (tk2dUIItem tk2dUIItem in array)
+		foreach (tk2dUIItem centralButton in centralButtons)
 		{
-			tk2dUIItem.OnClick += CentralButton_OnClick;
+			centralButton.OnClick += CentralButton_OnClick;
 		}
 		inappButton.OnClick += InappButton_OnClick;
 		weaponCollider.OnDown += WeaponCollider_OnDown;
@@ -299,10 +298,9 @@ public class SelectWeaponScreen : MonoBehaviour
 
 	private void OnDisable()
 	{
-		tk2dUIItem[] array = centralButtons;
-		foreach (tk2dUIItem tk2dUIItem in array)
+		foreach (tk2dUIItem centralButton in centralButtons)
 		{
-			tk2dUIItem.OnClick -= CentralButton_OnClick;
+			centralButton.OnClick -= CentralButton_OnClick;
 		}
 		inappButton.OnClick -= InappButton_OnClick;
 		weaponCollider.OnDown -= WeaponCollider_OnDown;
@@ -320,7 +318,7 @@ public class SelectWeaponScreen : MonoBehaviour
 	private void Start()
 	{
 		InitilizeWeaponsScrollView();
-		WeaponScrollItem weaponScrollItem = scrollContentItems.Find((WeaponScrollItem item) => item.GUIWeapon.GunType == ((SingletonMonoBehaviour<GUIManager>.Instance.ScrollGunType != 0) ? SingletonMonoBehaviour<GUIManager>.Instance.ScrollGunType : SingletonMonoBehaviour<ProgressManager>.Instance.LastChoosenGunType));
+		WeaponScrollItem weaponScrollItem = scrollContentItems.Find((WeaponScrollItem item) => item.GUIWeapon.GunType == ((SingletonMonoBehaviour<GUIManager>.Instance.ScrollGunType != GunType.None) ? SingletonMonoBehaviour<GUIManager>.Instance.ScrollGunType : SingletonMonoBehaviour<ProgressManager>.Instance.LastChoosenGunType));
 		if (weaponScrollItem != null)
 		{
 			selectWeaponScrollView.ScrollTo(weaponScrollItem.transform, 20f);
@@ -344,16 +342,16 @@ public class SelectWeaponScreen : MonoBehaviour
 		selectWeaponScrollView.contentLength = (0f - ScrollItemSize);
 		for (int i = 0; i < CachedContentManager.AllGUIWeapons.Count; i++)
 		{
-			GUIWeapon gUIWeapon = CachedContentManager.AllGUIWeapons[i];
-			WeaponScrollItem weaponScrollItem = UnityEngine.Object.Instantiate(((gUIWeapon.BuyType == GunShopType.Premium) ? premiumScrollItemPrefab : scrollItemPrefab) as WeaponScrollItem, scrollContentRoot);
+			GUIWeapon guiWeapon = CachedContentManager.AllGUIWeapons[i];
+			WeaponScrollItem weaponScrollItem = UnityEngine.Object.Instantiate((guiWeapon.BuyType == GunShopType.Premium) ? premiumScrollItemPrefab : scrollItemPrefab, scrollContentRoot);
 			// Items are laid out left to right, one ScrollItemSize apart, in the order of
 			// AllGUIWeapons; the index math in OnContentPositionChange relies on this spacing.
 			weaponScrollItem.transform.localPosition += Vector3.right * (float)i * ScrollItemSize;
-			WeaponBase weaponBase = UnityEngine.Object.Instantiate(CachedContentManager.GetIngameWeaponByType(gUIWeapon.GunType), weaponScrollItem.WeaponTransform);
+			WeaponBase weaponBase = UnityEngine.Object.Instantiate(CachedContentManager.GetIngameWeaponByType(guiWeapon.GunType), weaponScrollItem.WeaponTransform);
 			weaponBase.IsArsenalWeapon = true;
-			GUIKickbackWeapon gUIKickbackWeapon = weaponBase.gameObject.AddComponent<GUIKickbackWeapon>();
-			gUIKickbackWeapon.GUIWeapon = gUIWeapon;
-			gUIKickbackWeapon.Weapon = weaponBase;
+			GUIKickbackWeapon kickbackWeapon = weaponBase.gameObject.AddComponent<GUIKickbackWeapon>();
+			kickbackWeapon.GUIWeapon = guiWeapon;
+			kickbackWeapon.Weapon = weaponBase;
 			weaponBase.transform.localPosition = Vector3.zero;
 			// Layer 5 puts the weapon copy on the same layer as the rest of the menu so the UI
 			// camera renders it.
@@ -363,10 +361,10 @@ public class SelectWeaponScreen : MonoBehaviour
 			// Physics is switched off so the display copy does not fall or collide inside the
 			// carousel.
 			weaponBase.CachedRigidbody.simulated = false;
-			weaponScrollItem.GUIWeapon = gUIWeapon;
-			weaponScrollItem.SetScale(gUIWeapon.WeaponScaleInScroll);
+			weaponScrollItem.GUIWeapon = guiWeapon;
+			weaponScrollItem.SetScale(guiWeapon.WeaponScaleInScroll);
 			selectWeaponScrollView.contentLength += ScrollItemSize;
-			weaponScrollItem.InitSlot(gUIWeapon);
+			weaponScrollItem.InitSlot(guiWeapon);
 		}
 		WeaponBase currentWeapon = SingletonMonoBehaviour<LevelManager>.Instance.CurrentLevel.CurrentWeapon;
 		// A tutorial weapon stands in for another type, so the carousel opens on that original
@@ -380,10 +378,10 @@ public class SelectWeaponScreen : MonoBehaviour
 		{
 			scrollContentItems[j].Show(j < currentIndex, j == currentIndex);
 		}
-		WeaponScrollItem weaponScrollItem2 = scrollContentItems[currentIndex];
-		weaponScrollItem2.SetScale(weaponScrollItem2.GUIWeapon.WeaponScaleInScroll + weaponScrollItem2.GUIWeapon.WeaponScaleInScrollIncrease);
+		WeaponScrollItem currentItem = scrollContentItems[currentIndex];
+		currentItem.SetScale(currentItem.GUIWeapon.WeaponScaleInScroll + currentItem.GUIWeapon.WeaponScaleInScrollIncrease);
 		// Shifts the content so the current item sits at the centre from the first frame.
-		scrollContentRoot.localPosition = -weaponScrollItem2.transform.localPosition;
+		scrollContentRoot.localPosition = -currentItem.transform.localPosition;
 	}
 
 	private void SwitchButtonsLayouts(GUIWeapon weapon)
@@ -444,15 +442,13 @@ public class SelectWeaponScreen : MonoBehaviour
 
 	private void ChangeCentralButton(Color color, string text)
 	{
-		tk2dSlicedSprite[] array = centralButtonSprite;
-		foreach (tk2dSlicedSprite tk2dSlicedSprite in array)
+		foreach (tk2dSlicedSprite sprite in centralButtonSprite)
 		{
-			tk2dSlicedSprite.color = color;
+			sprite.color = color;
 		}
-		tk2dTextMesh[] array2 = centralTexts;
-		foreach (tk2dTextMesh tk2dTextMesh in array2)
+		foreach (tk2dTextMesh label in centralTexts)
 		{
-			tk2dTextMesh.text = LocalisationManager.LocalizedStringOrSource(text);
+			label.text = LocalisationManager.LocalizedStringOrSource(text);
 		}
 	}
 
@@ -468,16 +464,16 @@ public class SelectWeaponScreen : MonoBehaviour
 
 	private void SetPremiumWeaponOptionsByFactor(float factor)
 	{
-		float a = startPremiumNameColor.a + premiumNameColorDifference.a * factor;
-		premiumWeaponUndernameSprite.color = new Color(premiumWeaponUndernameSprite.color.r, premiumWeaponUndernameSprite.color.g, premiumWeaponUndernameSprite.color.b, a);
-		premiumWeaponName.color = new Color(premiumWeaponName.color.r, premiumWeaponName.color.g, premiumWeaponName.color.b, a);
-		premiumCenterCircle.color = new Color(premiumCenterCircle.color.r, premiumCenterCircle.color.g, premiumCenterCircle.color.b, a);
+		float alpha = startPremiumNameColor.a + premiumNameColorDifference.a * factor;
+		premiumWeaponUndernameSprite.color = new Color(premiumWeaponUndernameSprite.color.r, premiumWeaponUndernameSprite.color.g, premiumWeaponUndernameSprite.color.b, alpha);
+		premiumWeaponName.color = new Color(premiumWeaponName.color.r, premiumWeaponName.color.g, premiumWeaponName.color.b, alpha);
+		premiumCenterCircle.color = new Color(premiumCenterCircle.color.r, premiumCenterCircle.color.g, premiumCenterCircle.color.b, alpha);
 	}
 
 	private void SetOrdinaryWeaponOptionsByFactor(float factor)
 	{
-		float a = startPremiumNameColor.a + premiumNameColorDifference.a * factor;
-		weaponName.color = new Color(weaponName.color.r, weaponName.color.g, weaponName.color.b, 1f - a);
+		float alpha = startPremiumNameColor.a + premiumNameColorDifference.a * factor;
+		weaponName.color = new Color(weaponName.color.r, weaponName.color.g, weaponName.color.b, 1f - alpha);
 	}
 
 	private void UpdateScrollImmediate()
@@ -495,29 +491,25 @@ public class SelectWeaponScreen : MonoBehaviour
 		{
 			if (string.IsNullOrEmpty(CurrentGun.GunStoreItem.LocalizePrice))
 			{
-				tk2dTextMesh[] array = inappLabels;
-				foreach (tk2dTextMesh tk2dTextMesh in array)
+				foreach (tk2dTextMesh label in inappLabels)
 				{
-					tk2dTextMesh.gameObject.SetActive(false);
+					label.gameObject.SetActive(false);
 				}
-				GameObject[] array2 = priceAnimations;
-				foreach (GameObject gameObject in array2)
+				foreach (GameObject priceAnimation in priceAnimations)
 				{
-					gameObject.SetActive(true);
+					priceAnimation.SetActive(true);
 				}
 			}
 			else
 			{
-				tk2dTextMesh[] array = inappLabels;
-				foreach (tk2dTextMesh tk2dTextMesh2 in array)
+				foreach (tk2dTextMesh label in inappLabels)
 				{
-					tk2dTextMesh2.gameObject.SetActive(true);
-					tk2dTextMesh2.text = CurrentGun.GunStoreItem.LocalizePrice;
+					label.gameObject.SetActive(true);
+					label.text = CurrentGun.GunStoreItem.LocalizePrice;
 				}
-				GameObject[] array2 = priceAnimations;
-				foreach (GameObject gameObject2 in array2)
+				foreach (GameObject priceAnimation in priceAnimations)
 				{
-					gameObject2.SetActive(false);
+					priceAnimation.SetActive(false);
 				}
 			}
 		}
@@ -543,23 +535,23 @@ public class SelectWeaponScreen : MonoBehaviour
 		// Counts whole items travelled since the last touch-down, so vibration and the scroll
 		// sound fire once per item crossed rather than on every position change. It stays silent
 		// until the first touch clears isInitializeScrollInProcess.
-		int num = (int)((selectWeaponScrollView.contentContainer.localPosition.x - startScrollContentPosition.x) / ScrollItemSize);
-		if (num != currentSlot && !isInitializeScrollInProcess)
+		int slot = (int)((selectWeaponScrollView.contentContainer.localPosition.x - startScrollContentPosition.x) / ScrollItemSize);
+		if (slot != currentSlot && !isInitializeScrollInProcess)
 		{
 			SingletonMonoBehaviour<VibrationManager>.Instance.PlayVibration(scrollVibrationType);
 			SingletonMonoBehaviour<AudioManager>.Instance.PlayAudioWithKey("SCROLL");
-			currentSlot = num;
+			currentSlot = slot;
 		}
 		foreach (WeaponScrollItem scrollContentItem in scrollContentItems)
 		{
-			float num2 = Mathf.Abs(scrollContentItem.transform.localPosition.x + scrollContentRoot.transform.localPosition.x);
-			if (num2 <= ScrollItemSize)
+			float distanceFromCenter = Mathf.Abs(scrollContentItem.transform.localPosition.x + scrollContentRoot.transform.localPosition.x);
+			if (distanceFromCenter <= ScrollItemSize)
 			{
 				// Items within one slot of the centre grow linearly towards the enlarged scale: at
 				// distance 0 the factor is 1, at 55 of 110 it is 0.5, and at 110 or more only the
 				// base scale is used.
-				scrollContentItem.SetScale(scrollContentItem.GUIWeapon.WeaponScaleInScroll + scrollContentItem.GUIWeapon.WeaponScaleInScrollIncrease * (ScrollItemSize - num2) / ScrollItemSize);
-				scrollContentItem.SetOptionsByFactor((ScrollItemSize - num2) / ScrollItemSize);
+				scrollContentItem.SetScale(scrollContentItem.GUIWeapon.WeaponScaleInScroll + scrollContentItem.GUIWeapon.WeaponScaleInScrollIncrease * (ScrollItemSize - distanceFromCenter) / ScrollItemSize);
+				scrollContentItem.SetOptionsByFactor((ScrollItemSize - distanceFromCenter) / ScrollItemSize);
 			}
 			else
 			{
@@ -572,18 +564,18 @@ public class SelectWeaponScreen : MonoBehaviour
 			}
 			// The premium overlay fades in only over the inner half slot: at distance 0 the factor
 			// is 1, at 27.5 of 110 it is 0.5, and from 55 outward it is 0.
-			if (num2 <= ScrollItemSize / 2f)
+			if (distanceFromCenter <= ScrollItemSize / 2f)
 			{
-				SetPremiumWeaponOptionsByFactor((ScrollItemSize / 2f - num2) / (ScrollItemSize / 2f));
+				SetPremiumWeaponOptionsByFactor((ScrollItemSize / 2f - distanceFromCenter) / (ScrollItemSize / 2f));
 				continue;
 			}
 			SetPremiumWeaponOptionsByFactor(0f);
 			// Between half and a full slot from the centre, the ordinary name is driven by a
 			// factor falling from 1 at 55 to 0 at 110. SetOrdinaryWeaponOptionsByFactor turns that
 			// into the name's alpha as 1 minus the interpolated value.
-			if (num2 > ScrollItemSize / 2f && num2 <= ScrollItemSize)
+			if (distanceFromCenter > ScrollItemSize / 2f && distanceFromCenter <= ScrollItemSize)
 			{
-				SetOrdinaryWeaponOptionsByFactor((ScrollItemSize - num2) / (ScrollItemSize / 2f));
+				SetOrdinaryWeaponOptionsByFactor((ScrollItemSize - distanceFromCenter) / (ScrollItemSize / 2f));
 			}
 			else
 			{
@@ -725,10 +717,10 @@ public class SelectWeaponScreen : MonoBehaviour
 			WeaponScrollItem weaponScrollItem = scrollContentItems.Find((WeaponScrollItem item) => item.GUIWeapon.GunType == type);
 			weaponScrollItem.BounceOnUnlock();
 			UpdateScrollImmediate();
-			GameObject gameObject = SingletonMonoBehaviour<EffectManager>.Instance.PlayEffectWith(EffectType.GetWeapon, weaponScrollItem.transform, false);
+			GameObject effect = SingletonMonoBehaviour<EffectManager>.Instance.PlayEffectWith(EffectType.GetWeapon, weaponScrollItem.transform, false);
 			// Halves the effect scale on non-retina screens to match the smaller sprite
 			// resolution.
-			gameObject.transform.localScale = Vector3.one * (tk2dSystem.IsRetina ? 1f : 0.5f);
+			effect.transform.localScale = Vector3.one * (tk2dSystem.IsRetina ? 1f : 0.5f);
 		}, (!(SingletonMonoBehaviour<GUIPopupManager>.Instance.ActivePopup != null)) ? 0f : 0.5f);
 	}
 

@@ -86,10 +86,10 @@ public class WeaponScrollItem : MonoBehaviour
 	/// <summary>
 	/// A gun that is neither opened nor given by the subscription shows its gray sprite.
 	/// </summary>
-	public void InitSlot(GUIWeapon gUIWeapon)
+	public void InitSlot(GUIWeapon guiWeapon)
 	{
-		GUIWeapon = gUIWeapon;
-		bool isOpened = SingletonMonoBehaviour<ProgressManager>.Instance.OpenedGuns.Contains(gUIWeapon.GunType) || gUIWeapon.IsAvailableForSubscription;
+		GUIWeapon = guiWeapon;
+		bool isOpened = SingletonMonoBehaviour<ProgressManager>.Instance.OpenedGuns.Contains(guiWeapon.GunType) || guiWeapon.IsAvailableForSubscription;
 		Weapon.GraySprite.gameObject.SetActive(!isOpened);
 	}
 
