@@ -289,8 +289,8 @@ public class Level : MonoBehaviour
 
     private void Start()
     {
-        // A stored gun type of 0 is replaced by type 9 as the starting gun.
-        GunType weaponGunType = (GunType)(SingletonMonoBehaviour<ProgressManager>.Instance.LastChoosenGunType == 0 ? 9 : (int)SingletonMonoBehaviour<ProgressManager>.Instance.LastChoosenGunType);
+        // A stored gun type of None is replaced by Magnum44 as the starting gun.
+        GunType weaponGunType = SingletonMonoBehaviour<ProgressManager>.Instance.LastChoosenGunType == GunType.None ? GunType.Magnum44 : SingletonMonoBehaviour<ProgressManager>.Instance.LastChoosenGunType;
         CreateWeapon(weaponGunType);
         CreateMarks();
     }
@@ -538,8 +538,7 @@ public class Level : MonoBehaviour
 
             case GameState.Game:
                 {
-                    string name = AnalyticsKeys.WEAPON_STARTLEVEL + CurrentWeapon.GunType.ToString();
-                    Analytics.CustomEvent(name);
+                    Analytics.CustomEvent(AnalyticsKeys.WEAPON_STARTLEVEL + CurrentWeapon.GunType.ToString());
 
                     // Coming from Menu, the start position is recorded. After a retry or result,
                     // the gun goes back to the camera's current height, upright at 180 degrees

@@ -51,7 +51,7 @@ public class LevelManager : SingletonMonoBehaviour<LevelManager>
 
         // The level is created here rather than in Start so CurrentLevel is already set when other
         // objects read it in their Start.
-        GameObject go = (GameObject)Instantiate(levelPrefab);
+        GameObject go = Instantiate(levelPrefab);
         go.transform.parent = transform;
         currentLevel = go.GetComponent<Level>();
     }

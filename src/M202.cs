@@ -42,7 +42,7 @@ public class M202 : WeaponBase
 	{
 		var bullet = ObjectPoolHelper.Clone(SingletonMonoBehaviour<ContentManager>.Instance.GetBulletByType(type).gameObject, false).GetComponent<BulletBase>();
 		// Adding 90 turns the weapon's z rotation into the bullet's firing angle.
-		bullet.InitBullet(CachedTransform.localEulerAngles.z + 90, currentShootEffectTransform.position, this.CachedRigidbody, IsArsenalWeapon);
+		bullet.InitBullet(CachedTransform.localEulerAngles.z + START_WEAPON_ANGLE, currentShootEffectTransform.position, this.CachedRigidbody, IsArsenalWeapon);
 
 		if (isDecreaseBullet)
 		{

@@ -40,7 +40,7 @@ public class M202Tutorial : TutorialWeapon
 	protected override void CreateBullet(BulletType type, bool isDecreaseBullet = true)
 	{
 		var bullet = ObjectPoolHelper.Clone(SingletonMonoBehaviour<ContentManager>.Instance.GetBulletByType(type).gameObject, false).GetComponent<BulletBase>();
-		bullet.InitBullet(CachedTransform.localEulerAngles.z + 90, currentShootEffectTransform.position, this.CachedRigidbody, IsArsenalWeapon);
+		bullet.InitBullet(CachedTransform.localEulerAngles.z + START_WEAPON_ANGLE, currentShootEffectTransform.position, this.CachedRigidbody, IsArsenalWeapon);
 
 		if (isDecreaseBullet)
 		{

@@ -7,9 +7,9 @@ public class PremiumScrollItem : WeaponScrollItem
 {
     void Awake()
     {
-        var effectX2 = SingletonMonoBehaviour<EffectManager>.Instance.PlayEffectWith(EffectType.PremiumWeaponIdle, transform, false);
+        var idleEffect = SingletonMonoBehaviour<EffectManager>.Instance.PlayEffectWith(EffectType.PremiumWeaponIdle, transform, false);
         // The effect is halved on non-retina screens and left as is on retina.
-        effectX2.transform.localScale /= tk2dSystem.IsRetina ? 1.0f : 2.0f;
+        idleEffect.transform.localScale /= tk2dSystem.IsRetina ? 1.0f : 2.0f;
     }
 
     public override void SetOptionsByFactor(float factor)

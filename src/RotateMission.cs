@@ -16,8 +16,8 @@ public class RotateMission : MissionBase
     {
         // Adds 90 degrees to the weapon's z rotation; a turn counts when it reaches about 270 and
         // is armed again only near 90.
-        float a = WeaponTransform.localEulerAngles.z + 90;
-        if(Mathf.Abs(a - 270) < 15)
+        float angle = WeaponTransform.localEulerAngles.z + 90;
+        if(Mathf.Abs(angle - 270) < 15)
         {
             // The flag stops one pass through the 270 window from counting every physics step it
             // stays there.
@@ -28,7 +28,7 @@ public class RotateMission : MissionBase
                 ChangeProgress(rotateCount);
             }
         }
-        else if(Mathf.Abs(a - 90) < 15)
+        else if(Mathf.Abs(angle - 90) < 15)
         {
             canAccountChangeProgress = true;
         }

@@ -25,15 +25,15 @@ public class SkeletonColor : MonoBehaviour, ITweenColor
 		{
 			// Returns opaque white when no skeleton is loaded, so tweens still get a valid start
 			// color.
-			Color white = Color.white;
+			Color color = Color.white;
 			if (this.CachedSkeleton != null && this.CachedSkeleton.Skeleton != null)
 			{
-				white.a = this.CachedSkeleton.Skeleton.A;
-				white.r = this.CachedSkeleton.Skeleton.R;
-				white.b = this.CachedSkeleton.Skeleton.B;
-				white.g = this.CachedSkeleton.Skeleton.G;
+				color.a = this.CachedSkeleton.Skeleton.A;
+				color.r = this.CachedSkeleton.Skeleton.R;
+				color.b = this.CachedSkeleton.Skeleton.B;
+				color.g = this.CachedSkeleton.Skeleton.G;
 			}
-			return white;
+			return color;
 		}
 		set
 		{

@@ -25,8 +25,7 @@ public class SpeedUpBlock : Block
     protected override void OnTriggerEnter2D(Collider2D collision)
     {
         // An upward impulse of forceUp, 50000 by default, applied once to the weapon's rigidbody.
-        Vector3 _beforeCollisionVelocity = Vector3.up * forceUp;
-        CurrentLevel.CurrentWeapon.CachedRigidbody.AddForce(_beforeCollisionVelocity, ForceMode2D.Impulse);
+        CurrentLevel.CurrentWeapon.CachedRigidbody.AddForce(Vector3.up * forceUp, ForceMode2D.Impulse);
         SingletonMonoBehaviour<AudioManager>.Instance.PlayAudioWithKey("BOOSTER_SPEEDUP");
         if (OnCollide != null)
         {

@@ -148,7 +148,7 @@ public class WeaponBase : MonoBehaviour
 		get { return cachedSprite == null ? cachedSprite = GetComponentInChildren<tk2dSprite>() : cachedSprite; }
 	}
 
-	tk2dSprite CachedFifeSprite
+	tk2dSprite CachedFireSprite
     {
 		get { return cachedFireSprite == null ? cachedFireSprite = CachedSprite.GetComponentInChildren<tk2dSprite>() : cachedFireSprite; }
 	}
@@ -287,10 +287,10 @@ public class WeaponBase : MonoBehaviour
             // On retina the visual is halved and the fire sprite offset doubled, so the fire
             // sprite keeps its place relative to the scaled body.
             renderingGameObject.transform.localScale *= tk2dSystem.IsRetina ? 0.5f : 1f;
-			CachedFifeSprite.CachedTransform.localPosition *= tk2dSystem.IsRetina ? 2f : 1f;
+			CachedFireSprite.CachedTransform.localPosition *= tk2dSystem.IsRetina ? 2f : 1f;
 		}
 
-        ((tk2dSprite)CachedFifeSprite).gameObject.SetActive(false);
+        CachedFireSprite.gameObject.SetActive(false);
 
 		if (centerOfMassTransform != null)
 		{
@@ -473,10 +473,10 @@ public class WeaponBase : MonoBehaviour
 		// previous shot.
 		LastShootScore = CurrentLevel.Score;
 
-		((tk2dSprite)CachedFifeSprite).gameObject.SetActive(true);
+		CachedFireSprite.gameObject.SetActive(true);
 		SingletonMonoBehaviour<Scheduler>.Instance.CallMethodWithDelay(this, () => 
 		{
-			((tk2dSprite)CachedFifeSprite).gameObject.SetActive(false);
+			CachedFireSprite.gameObject.SetActive(false);
 		}, 
 		0.2f);
 	}
@@ -573,8 +573,8 @@ public class WeaponBase : MonoBehaviour
     {
 		// On Easy the downward-facing force doubles, giving a stronger lift when the muzzle points
 		// down.
-		float k = SingletonMonoBehaviour<LevelManager>.Instance.CurrentWeaponFlyDifficultType == WeaponFlyDifficultType.Easy ? 2 : 1;
-		AddForceToWeapon(forceForTapTop, forceForTapRight, forceForTapDown * k, forceForTapLeft);
+		float downForceMultiplier = SingletonMonoBehaviour<LevelManager>.Instance.CurrentWeaponFlyDifficultType == WeaponFlyDifficultType.Easy ? 2 : 1;
+		AddForceToWeapon(forceForTapTop, forceForTapRight, forceForTapDown * downForceMultiplier, forceForTapLeft);
 
        	FireActivity();
 
@@ -613,9 +613,9 @@ public class WeaponBase : MonoBehaviour
 
 	protected void CreateEffect(WeaponEffectType type, Transform parent)
 	{
-		GameObject e = WeaponEffect.PlayEffect(type, Vector3.zero, parent);
-		EffectManager.ResetEffect(e);
-		e.transform.localEulerAngles = Vector3.zero;
+		GameObject effect = WeaponEffect.PlayEffect(type, Vector3.zero, parent);
+		EffectManager.ResetEffect(effect);
+		effect.transform.localEulerAngles = Vector3.zero;
 	}
 
     protected virtual void CreateBullet(BulletType type, bool isDecreaseBullet = true)
