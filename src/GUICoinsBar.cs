@@ -98,8 +98,8 @@ public class GUICoinsBar : MonoBehaviour {
 	private void PlayEffect (EffectType type) {
 		// Rewinding first lets the pop tween replay even if a previous one is still running.
 		tweenScale.SetBeginStateImmediately ();
-	    GameObject status = EffectManager.Instance.PlayEffectWith (type, effectRoot, 2f);
-		status.transform.localScale = Vector3.one * GameManager.RetinaMultiplier;
+	    GameObject effect = EffectManager.Instance.PlayEffectWith (type, effectRoot, 2f);
+		effect.transform.localScale = Vector3.one * GameManager.RetinaMultiplier;
 		tweenScale.enabled = true;
 	}
     

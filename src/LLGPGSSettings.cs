@@ -23,8 +23,8 @@ public class LLGPGSSettings : ScriptableSingleton<LLGPGSSettings>
 	/// Returns a copy of the struct, so setup calls made on it would not persist.
 	/// </summary>
 	public static LLSettingsBase AndroidSettings { get{return ScriptableSingleton<LLGPGSSettings>.Instance.androidSettings;} }
-	public static string AppId() { string result = ScriptableSingleton<LLGPGSSettings>.Instance.appId;  return result; }
-	public static string WebClientId() { string result = ScriptableSingleton<LLGPGSSettings>.Instance.webClientId; return result; }
+	public static string AppId() { return ScriptableSingleton<LLGPGSSettings>.Instance.appId; }
+	public static string WebClientId() { return ScriptableSingleton<LLGPGSSettings>.Instance.webClientId; }
 
 	public void MakePreProcessBuildActions() {
 			// Calls go through the field to change the stored struct; the source arrays are set

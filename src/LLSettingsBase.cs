@@ -77,8 +77,8 @@ public struct LLSettingsBase
 		foreach(string dependency in dependenciesGradleElements)
 			list.Add(new AndroidGradleElement(AndroidGradleTagType.Dependencies, dependency));
 
-		foreach(string dependency in repositoriesGradleElements)
-			list.Add(new AndroidGradleElement(AndroidGradleTagType.Repositories, dependency));
+		foreach(string repository in repositoriesGradleElements)
+			list.Add(new AndroidGradleElement(AndroidGradleTagType.Repositories, repository));
 
 		return list.ToArray();
 	}

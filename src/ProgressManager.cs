@@ -118,17 +118,17 @@ public class ProgressManager : SingletonMonoBehaviour<ProgressManager>
             if (this.openedGuns == null)
             {
                 String result = CustomPlayerPrefs.GetString("open_tanks", String.Empty);
-                var splt = result.Split(';');
+                var gunIds = result.Split(';');
                 this.openedGuns = new List<GunType>();
                 // An empty saved string means no guns; without this check Split would yield one
                 // empty entry and Convert.ToInt32 would throw.
                 if (!String.IsNullOrEmpty(result))
                 {
-                    for (Int32 i = 0; i < splt.Length; i++)
+                    for (Int32 i = 0; i < gunIds.Length; i++)
                     {
                         // Entries are enum values stored as integers, so reordering GunType
                         // members changes which guns saved data unlocks.
-                        this.openedGuns.Add((GunType)Convert.ToInt32(splt[i]));
+                        this.openedGuns.Add((GunType)Convert.ToInt32(gunIds[i]));
                     }
                 }
             }
@@ -701,7 +701,7 @@ public class ProgressManager : SingletonMonoBehaviour<ProgressManager>
         }
     }
 
-    private int WasOneShootTutorialGame { get; set; }
+    private int OneShootTutorialGameCount { get; set; }
 
     public Double SavedGameMinutes
     {
@@ -1011,8 +1011,8 @@ public class ProgressManager : SingletonMonoBehaviour<ProgressManager>
         {
             // Not persisted: the count restarts each launch, and more than 3 one-shot tutorial
             // rounds in a session also set the flag.
-            WasOneShootTutorialGame ++;
-            WasOneShootGame = currentScore > 50 || WasOneShootTutorialGame > 3;
+            OneShootTutorialGameCount ++;
+            WasOneShootGame = currentScore > 50 || OneShootTutorialGameCount > 3;
         }
         else if (currentGunType == GunType.TutorialMiniGun)
         {

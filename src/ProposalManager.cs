@@ -201,9 +201,7 @@ public class ProposalManager : SingletonMonoBehaviour<ProposalManager>
     {
         get
         {
-            bool result = TimerChestTimeNeed == TimeSpan.Zero;
-
-            return result;
+            return TimerChestTimeNeed == TimeSpan.Zero;
         }
     }
 
@@ -818,9 +816,9 @@ public class ProposalManager : SingletonMonoBehaviour<ProposalManager>
         // it.
         if ((DateTimeNowWithOffSet - DateOfGameClose).TotalMinutes > MinRewardMinuties)
         {
-            int rewardInterpolate = Mathf.Clamp((int)(DateTimeNowWithOffSet - DateOfGameClose).TotalMinutes, MinRewardMinuties, MaxRewardMinuties);
-            float rewardMultiplier = ((float)(MaxRewardValue - MinRewardValue) / (float)(MaxRewardMinuties - MinRewardMinuties));
-            float coinsToGet = rewardMultiplier * (rewardInterpolate - MinRewardMinuties) + MinRewardValue;
+            int minutesAway = Mathf.Clamp((int)(DateTimeNowWithOffSet - DateOfGameClose).TotalMinutes, MinRewardMinuties, MaxRewardMinuties);
+            float coinsPerMinute = ((float)(MaxRewardValue - MinRewardValue) / (float)(MaxRewardMinuties - MinRewardMinuties));
+            float coinsToGet = coinsPerMinute * (minutesAway - MinRewardMinuties) + MinRewardValue;
             // Rounds to the nearest multiple of five; a remainder of exactly 2.5 rounds down.
             ShouldGetCoinsOnNotActiveReward = coinsToGet % 5 > 2.5 ? ((int)(coinsToGet / 5)) * 5 + 5 : ((int)(coinsToGet / 5)) * 5;
         }
@@ -1128,26 +1126,22 @@ public class ProposalManager : SingletonMonoBehaviour<ProposalManager>
         // call AddCoins with plus or minus 1000.
         if (GUI.Button(new Rect(250f, Screen.height - 100, 100f, 50f), "+ 1h"))
         {
-            TimeSpan timeOffset = TimeSpan.FromHours(1);
-            TimeSpanOffset += timeOffset;
+            TimeSpanOffset += TimeSpan.FromHours(1);
         }
 
         if (GUI.Button(new Rect(100f, Screen.height - 100, 100f, 50f), "- 1h"))
         {
-            TimeSpan timeOffset = TimeSpan.FromHours(-1);
-            TimeSpanOffset += timeOffset;
+            TimeSpanOffset += TimeSpan.FromHours(-1);
         }
 
         if (GUI.Button(new Rect(250f, Screen.height - 50, 100f, 50f), "+ day"))
         {
-            TimeSpan timeOffset = TimeSpan.FromDays(1);
-            TimeSpanOffset += timeOffset;
+            TimeSpanOffset += TimeSpan.FromDays(1);
         }
 
         if (GUI.Button(new Rect(100f, Screen.height - 50, 100f, 50f), "- day"))
         {
-            TimeSpan timeOffset = TimeSpan.FromDays(-1);
-            TimeSpanOffset += timeOffset;
+            TimeSpanOffset += TimeSpan.FromDays(-1);
         }
 
         if (GUI.Button(new Rect(100f, Screen.height - 200, 150f, 100f), "- 1000c"))

@@ -55,9 +55,9 @@ public class ResultScreen : GUIScreen {
 
         // Without a current level, the score labels and score type keep their previous text.
         if (SingletonMonoBehaviour<LevelManager>.Instance.CurrentLevel != null) {
-            var bestScore = SingletonMonoBehaviour<LevelManager>.Instance.CurrentLevel.Score;
+            var currentScore = SingletonMonoBehaviour<LevelManager>.Instance.CurrentLevel.Score;
             foreach (tk2dTextMesh item in currentScoreTextLabels) {
-                item.text = bestScore.ToString();
+                item.text = currentScore.ToString();
             }
 
             scoreTypeLabel.text = SingletonMonoBehaviour<LocalisationManager>.Instance.GetTextByKey(SingletonMonoBehaviour<LevelManager>.Instance.CurrentLevel.IsNewBestScoreInCurrentRound ? BEST_SCORE_KEY : SCORE_KEY);

@@ -129,9 +129,9 @@ public class X2Popup : GUIPopup
         reward.Append(LocalisationManager.Instance.GetTextByKey("ui.popup.x2.coins"));
         rewardText.text = reward.ToString();
         multiplierText.text = (rewardValue * rewardMultiplier).ToString();
-        var n = new System.Text.StringBuilder("x");
-        n.Append(rewardMultiplier.ToString());
-        xNLabel.text = n.ToString();
+        var xNText = new System.Text.StringBuilder("x");
+        xNText.Append(rewardMultiplier.ToString());
+        xNLabel.text = xNText.ToString();
         headerText.text = LocalisationManager.LocalizedStringOrSource(headerKey);
     }
 
