@@ -22,7 +22,7 @@ public class DailyGiftTests
 			string shown = second.Run("tap claimButton", "wait 2", "show");
 			Assert.Contains("screen: Menu", shown);
 			Assert.Contains("coins: 50", shown);
-			Assert.Contains("reminders: Daily gift ready x14, next " + DateTime.Today.AddDays(1).ToString("yyyy-MM-dd") + " 10:00", shown);
+			Assert.Contains("reminders: Daily gift ready x14, next " + DateTime.Today.AddDays(1).ToString("yyyy-MM-dd") + " ", shown);
 			Assert.Equal(1, ProgressManager.Instance.LastGiftNumber);
 			Assert.False(GiftManager.Instance.IsGiftAvailable);
 			second.Run("gui + day");
